@@ -5,11 +5,8 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using HighScores2.SQL;
 using ChainReactionSDK;
 using AlphaRoids.SubSystems;
-using ChainReaction360;
-using ChainReaction360.Systems;
 
 namespace AlphaRoids.Baddies
 {

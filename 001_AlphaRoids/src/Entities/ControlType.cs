@@ -10,5 +10,6 @@ namespace AlphaRoids.Entities
 
         ShootUp = 3,
         ShootRight = 4,
+        BossMode = 5,
     }
 }

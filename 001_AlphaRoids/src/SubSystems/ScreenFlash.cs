@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using HighScores2.SQL;
 
 namespace AlphaRoids.SubSystems
 {
@@ -86,7 +85,7 @@ namespace AlphaRoids.SubSystems
                     // Min keeps the byte from wrapping below zero. At 10 per update, 200 reaches
                     // zero after 20 updates, about a third of a second at 60 updates per second,
                     // so the tint can vanish before Duration ends.
-                    Colour.A -= (byte)Math.Min(10, Colour.A);
+                    Colour.A -= (byte)Math.Min((byte)10, Colour.A);
                 
             }
             

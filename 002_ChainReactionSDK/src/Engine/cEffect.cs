@@ -119,7 +119,7 @@ namespace ChainReactionSDK.Engine
             // Entries are extracted beside the archive itself. The same folder is then parsed, and
             // the files are deleted after parsing.
             string tempfolder = Path.GetDirectoryName(effectURL) + "\\";
-            ZipFile zf = Ionic.Zip.ZipFile.Read(effectURL, enc8);
+            ZipFile zf = Ionic.Zip.ZipFile.Read(effectURL, new ReadOptions { Encoding = enc8 });
             foreach (ZipEntry e in zf)
             {
                 e.Extract(tempfolder);

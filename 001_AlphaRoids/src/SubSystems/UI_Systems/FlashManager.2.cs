@@ -8,8 +8,7 @@ namespace AlphaRoids.SubSystems.UI_Systems
     // =============================================
     //              class FlashManager
     // =============================================
-    public class FlashManager
-        : GameComponent
+    partial class FlashManager
     {
         /// <summary>
         /// Time since the current flash began.
@@ -21,11 +20,6 @@ namespace AlphaRoids.SubSystems.UI_Systems
         /// </summary>
         protected QualityAssurance.Countdown Duration;
         protected FXTechniques.FadeOut FadeOut;
-
-        public FlashManager(Game game)
-            : base(game)
-        {
-        }
     }
     #endregion _ ( class FlashManager ) _
 }

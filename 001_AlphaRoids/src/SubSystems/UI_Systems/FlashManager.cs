@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.Storage;
 
 namespace AlphaRoids.SubSystems.UI_Systems
 {
-    class FlashManager:Pool<ScreenFlash>
+    partial class FlashManager:Pool<ScreenFlash>
     {
         public FlashManager(Game game) : base(game, 3) { }
 
