@@ -625,7 +625,7 @@ namespace AlphaRoids
                         CurrentState = GameState.Help;
                         Menus.ShowMenus = false;
                         break;
-                    case "Save Scores":
+                    case "Saving Scores":
                         Sounds.PlayCue("MenuChange");
                         // Toggles the value first, then acts on the new value.
                         Menus.ChangeVal(1);
@@ -1882,7 +1882,7 @@ namespace AlphaRoids
                         MessageShowed = false;
                     }
 
-                    result = null;
+                    this.result = null;
                 }
 
                 // Also runs when the selector did not complete, so a device already ready is
