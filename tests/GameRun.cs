@@ -22,6 +22,24 @@ namespace Tests
 
         public static string Play(string input, string storage = null)
         {
+            Type program = typeof(AlphaRoids.AlphaBlasters).Assembly.GetType("AlphaRoids.Program");
+            MethodInfo main = program.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic);
+            return Capture(input, storage, () => main.Invoke(null, new object[] { new string[0] }));
+        }
+
+        /// <summary>Runs a game made by the test, so that its state can be read afterwards.</summary>
+        public static string Run(Microsoft.Xna.Framework.Game game, string input, string storage = null)
+        {
+            return Capture(input, storage, () => { using (game) game.Run(); });
+        }
+
+        public static T Field<T>(object target, string name)
+        {
+            return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
+        }
+
+        static string Capture(string input, string storage, Action run)
+        {
             TextReader oldIn = Console.In;
             TextWriter oldOut = Console.Out;
             StringWriter output = new StringWriter();
@@ -30,8 +48,7 @@ namespace Tests
             {
                 Console.SetIn(new StringReader(input));
                 Console.SetOut(output);
-                Type program = typeof(AlphaRoids.AlphaBlasters).Assembly.GetType("AlphaRoids.Program");
-                program.GetMethod("Main", BindingFlags.Static | BindingFlags.NonPublic).Invoke(null, new object[] { new string[0] });
+                run();
             }
             finally
             {

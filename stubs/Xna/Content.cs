@@ -52,7 +52,6 @@ namespace Microsoft.Xna.Framework.Content
             }
             catch (Exception e)
             {
-                if (e is ContentLoadException) throw;
                 throw new ContentLoadException("Error loading \"" + assetName + "\". " + e.Message, e);
             }
             loaded[key] = asset;
@@ -84,7 +83,7 @@ namespace Microsoft.Xna.Framework.Content
             {
                 string folder = Path.GetDirectoryName(path);
                 string[] found = Directory.Exists(folder) ? Directory.GetFiles(folder, Path.GetFileName(path) + ".*") : new string[0];
-                if (found.Length == 0) throw new ContentLoadException("File not found: " + path);
+                if (found.Length == 0) throw new FileNotFoundException("File not found: " + path + ".*");
                 return new Song(Path.GetFileName(path), found[0]);
             }
             using (Stream stream = File.OpenRead(Existing(path + ".xml")))
@@ -93,7 +92,7 @@ namespace Microsoft.Xna.Framework.Content
 
         private static string Existing(string file)
         {
-            if (!File.Exists(file)) throw new ContentLoadException("File not found: " + file);
+            if (!File.Exists(file)) throw new FileNotFoundException("File not found: " + file);
             return file;
         }
 

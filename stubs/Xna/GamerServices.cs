@@ -93,8 +93,8 @@ namespace Microsoft.Xna.Framework.GamerServices
 
     /// <summary>
     /// The billing stand-in answers unpaid: IsTrialMode returns SimulateTrialMode, which starts
-    /// true. A message box stays visible until pad 1 answers it during GamerServicesComponent.Update
-    /// (A picks the focused button, DPadUp/DPadDown move the focus, B cancels); the storage device
+    /// true. A message box stays visible until pad 1 answers it during a later
+    /// GamerServicesComponent.Update (A picks the focused button, DPadUp/DPadDown move the focus, B cancels); the storage device
     /// selector completes at the next GamerServicesComponent.Update.
     /// </summary>
     public static class Guide
@@ -106,6 +106,7 @@ namespace Microsoft.Xna.Framework.GamerServices
             public int Focus;
             public int? Choice;
             public StorageDevice Device;
+            public bool Opening;
 
             public object AsyncState { get; set; }
             public WaitHandle AsyncWaitHandle { get { return null; } }
@@ -141,7 +142,7 @@ namespace Microsoft.Xna.Framework.GamerServices
         public static IAsyncResult BeginShowMessageBox(PlayerIndex player, string title, string text, IEnumerable<string> buttons, int focusButton, MessageBoxIcon icon, AsyncCallback callback, object state)
         {
             CheckHidden();
-            Call call = new Call { Callback = callback, AsyncState = state, Buttons = new List<string>(buttons).ToArray(), Focus = focusButton };
+            Call call = new Call { Callback = callback, AsyncState = state, Buttons = new List<string>(buttons).ToArray(), Focus = focusButton, Opening = true };
             Console.WriteLine("[Guide] " + title + ": " + text + " [" + string.Join(" | ", call.Buttons) + "] focus " + focusButton);
             messageBox = call;
             return call;
@@ -189,6 +190,13 @@ namespace Microsoft.Xna.Framework.GamerServices
             if (messageBox != null)
             {
                 Call call = messageBox;
+                // A box takes no answer in the frame that opened it: the press that opened it is
+                // not read again.
+                if (call.Opening)
+                {
+                    call.Opening = false;
+                    return;
+                }
                 if (InputFeed.Pressed(PlayerIndex.One, Buttons.DPadUp))
                     call.Focus = (call.Focus + call.Buttons.Length - 1) % call.Buttons.Length;
                 if (InputFeed.Pressed(PlayerIndex.One, Buttons.DPadDown))

@@ -1,0 +1,39 @@
+// Stand-in for the XNA Framework 3.1 (headless, see README): MathHelper.
+using System;
+
+namespace Microsoft.Xna.Framework
+{
+    public static class MathHelper
+    {
+        public const float Pi = (float)Math.PI;
+        public const float TwoPi = (float)(Math.PI * 2.0);
+        public const float PiOver4 = (float)(Math.PI / 4.0);
+
+        public static float ToRadians(float degrees)
+        {
+            return degrees * (float)(Math.PI / 180.0);
+        }
+
+        public static float Clamp(float value, float min, float max)
+        {
+            value = (value > max) ? max : value;
+            value = (value < min) ? min : value;
+            return value;
+        }
+
+        public static float Distance(float value1, float value2)
+        {
+            return Math.Abs(value1 - value2);
+        }
+
+        public static float Max(float value1, float value2)
+        {
+            return Math.Max(value1, value2);
+        }
+
+        public static float Min(float value1, float value2)
+        {
+            return Math.Min(value1, value2);
+        }
+    }
+}
