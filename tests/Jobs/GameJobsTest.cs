@@ -166,6 +166,27 @@ namespace Tests.Jobs
         }
 
         [Fact]
+        public void G9_SavingScoresOffAndOn()
+        {
+            // Options > Saving Scores, then Go Back and play one game, left alone, to its end.
+            string options = ToMenu + Press("DPadDown", 2) + Press("A") + Press("DPadDown", 6);
+            string game = Press("DPadDown") + Press("A") + Press("DPadDown") + Press("A") + Press("A") + "*3000\n" + Press("A") + "*3\n";
+
+            string storage = GameRun.NewStorage();
+            string output = GameRun.Play(options + Press("A") + "*3\n" + Press("A") + "*3\n" + game, storage);
+            // Turned back on, it asks for the device again, and the game's score is saved.
+            Assert.Equal(2, output.Split('\n').Count(l => l == "[Guide] storage device: " + storage));
+            Assert.Contains(Frames(output), f => f.Contains("Saving Scores | : OFF"));
+            Assert.Contains("GAME OVER!", output);
+            Assert.Contains("<Gamertag>Player 1</Gamertag>", File.ReadAllText(Path.Combine(storage, "LocalScores", "CWLocals")));
+
+            storage = GameRun.NewStorage();
+            output = GameRun.Play(options + Press("A") + "*3\n" + game, storage);
+            Assert.Contains("GAME OVER!", output);
+            Assert.False(File.Exists(Path.Combine(storage, "LocalScores", "CWLocals")));
+        }
+
+        [Fact]
         public void G10_ControllerSettingsApply()
         {
             var game = new AlphaRoids.AlphaBlasters();
@@ -189,10 +210,12 @@ namespace Tests.Jobs
         [Fact]
         public void G12_TrialLocksAlphaRoidsAndQuitOffersTheUpgrade()
         {
-            string output = GameRun.Play(ToMenu + Press("DPadDown") + Press("A") + Press("A") + "*3\n" + Press("B") + "*3\n");
+            // Alpha Roids opens the upgrade screen; A tries to buy; Ok, then B goes back.
+            string output = GameRun.Play(ToMenu + Press("DPadDown") + Press("A") + Press("A") + "*3\n" + Press("DPadUp") + Press("A") + Press("B") + "*3\n");
             Assert.Contains("Upgrade to the Full Version!", output);
             Assert.Contains("[Guide] Insufficient Priviliges: You must sign in to an account with purchasing priviliges to purchase. Guest accounts are not valid for this. [Ok | Sign In] focus 1", output);
-            Assert.Contains("[Guide] cancelled", output);
+            Assert.Contains("[Guide] chose 0", output);
+            Assert.Contains("MAIN MENU", LastFrame(output));
 
             output = GameRun.Play(ToMenu + Press("DPadUp") + Press("A") + Press("B") + "*3000\n");
             Assert.Contains("Press B to Exit", output);
