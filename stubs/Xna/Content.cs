@@ -22,18 +22,13 @@ namespace Microsoft.Xna.Framework.Content
     /// from name.xml with XmlSerializer. Names are cached and resolved against RootDirectory,
     /// itself resolved against the exe's folder.
     /// </summary>
-    public class ContentManager : IDisposable
+    public class ContentManager
     {
         private readonly Dictionary<string, object> loaded = new Dictionary<string, object>();
 
         public ContentManager(IServiceProvider serviceProvider)
         {
             RootDirectory = "";
-        }
-
-        public ContentManager(IServiceProvider serviceProvider, string rootDirectory)
-        {
-            RootDirectory = rootDirectory;
         }
 
         public string RootDirectory { get; set; }
@@ -105,16 +100,6 @@ namespace Microsoft.Xna.Framework.Content
         {
             XmlNodeList nodes = doc.GetElementsByTagName(element);
             return nodes.Count == 0 ? fallback : float.Parse(nodes[0].InnerText, System.Globalization.CultureInfo.InvariantCulture);
-        }
-
-        public virtual void Unload()
-        {
-            loaded.Clear();
-        }
-
-        public void Dispose()
-        {
-            Unload();
         }
     }
 }

@@ -14,39 +14,13 @@ namespace Microsoft.Xna.Framework
     {
         public GameTime(TimeSpan totalRealTime, TimeSpan elapsedRealTime, TimeSpan totalGameTime, TimeSpan elapsedGameTime)
         {
-            TotalRealTime = totalRealTime;
-            ElapsedRealTime = elapsedRealTime;
-            TotalGameTime = totalGameTime;
             ElapsedGameTime = elapsedGameTime;
         }
 
-        public TimeSpan TotalRealTime { get; private set; }
-        public TimeSpan ElapsedRealTime { get; private set; }
-        public TimeSpan TotalGameTime { get; private set; }
         public TimeSpan ElapsedGameTime { get; private set; }
-        public bool IsRunningSlowly { get { return false; } }
     }
 
-    public interface IGameComponent
-    {
-        void Initialize();
-    }
-
-    public interface IUpdateable
-    {
-        bool Enabled { get; }
-        int UpdateOrder { get; }
-        void Update(GameTime gameTime);
-    }
-
-    public interface IDrawable
-    {
-        bool Visible { get; }
-        int DrawOrder { get; }
-        void Draw(GameTime gameTime);
-    }
-
-    public class GameComponent : IGameComponent, IUpdateable, IDisposable
+    public class GameComponent : IDisposable
     {
         public GameComponent(Game game)
         {
@@ -56,7 +30,6 @@ namespace Microsoft.Xna.Framework
 
         public Game Game { get; private set; }
         public bool Enabled { get; set; }
-        public int UpdateOrder { get; set; }
 
         public virtual void Initialize() { }
         public virtual void Update(GameTime gameTime) { }
@@ -70,12 +43,11 @@ namespace Microsoft.Xna.Framework
         protected virtual void Dispose(bool disposing) { }
     }
 
-    public class DrawableGameComponent : GameComponent, IDrawable
+    public class DrawableGameComponent : GameComponent
     {
         public DrawableGameComponent(Game game) : base(game) { Visible = true; }
 
         public bool Visible { get; set; }
-        public int DrawOrder { get; set; }
         public GraphicsDevice GraphicsDevice { get { return Game.GraphicsDevice; } }
 
         public override void Initialize()
@@ -85,15 +57,14 @@ namespace Microsoft.Xna.Framework
         }
 
         protected virtual void LoadContent() { }
-        protected virtual void UnloadContent() { }
         public virtual void Draw(GameTime gameTime) { }
     }
 
-    public class GameComponentCollection : Collection<IGameComponent>
+    public class GameComponentCollection : Collection<GameComponent>
     {
         internal bool Initialized;
 
-        protected override void InsertItem(int index, IGameComponent item)
+        protected override void InsertItem(int index, GameComponent item)
         {
             base.InsertItem(index, item);
             // Components added once the game has started are initialized at once.
@@ -115,13 +86,7 @@ namespace Microsoft.Xna.Framework
 
         public int PreferredBackBufferWidth { get; set; }
         public int PreferredBackBufferHeight { get; set; }
-        public bool IsFullScreen { get; set; }
         public GraphicsDevice GraphicsDevice { get; private set; }
-
-        public void ApplyChanges()
-        {
-            if (GraphicsDevice != null) GraphicsDevice.SetSize(PreferredBackBufferWidth, PreferredBackBufferHeight);
-        }
 
         internal void CreateDevice()
         {
@@ -145,8 +110,6 @@ namespace Microsoft.Xna.Framework
             Components = new GameComponentCollection();
             Content = new ContentManager(null);
             IsActive = true;
-            IsFixedTimeStep = true;
-            TargetElapsedTime = Step;
         }
 
         ~Game()
@@ -157,9 +120,6 @@ namespace Microsoft.Xna.Framework
         public GameComponentCollection Components { get; private set; }
         public ContentManager Content { get; set; }
         public bool IsActive { get; private set; }
-        public bool IsFixedTimeStep { get; set; }
-        public bool IsMouseVisible { get; set; }
-        public TimeSpan TargetElapsedTime { get; set; }
 
         public GraphicsDevice GraphicsDevice
         {
@@ -197,33 +157,25 @@ namespace Microsoft.Xna.Framework
 
         protected virtual void Initialize()
         {
-            foreach (IGameComponent component in new List<IGameComponent>(Components))
+            foreach (GameComponent component in new List<GameComponent>(Components))
                 component.Initialize();
             Components.Initialized = true;
             LoadContent();
         }
 
         protected virtual void LoadContent() { }
-        protected virtual void UnloadContent() { }
 
         protected virtual void Update(GameTime gameTime)
         {
-            List<IUpdateable> list = new List<IUpdateable>();
-            foreach (IGameComponent component in Components)
-                if (component is IUpdateable) list.Add((IUpdateable)component);
-            list.Sort((a, b) => a.UpdateOrder.CompareTo(b.UpdateOrder));
-            foreach (IUpdateable component in list)
+            foreach (GameComponent component in new List<GameComponent>(Components))
                 if (component.Enabled) component.Update(gameTime);
         }
 
         protected virtual void Draw(GameTime gameTime)
         {
-            List<IDrawable> list = new List<IDrawable>();
-            foreach (IGameComponent component in Components)
-                if (component is IDrawable) list.Add((IDrawable)component);
-            list.Sort((a, b) => a.DrawOrder.CompareTo(b.DrawOrder));
-            foreach (IDrawable component in list)
-                if (component.Visible) component.Draw(gameTime);
+            foreach (GameComponent component in new List<GameComponent>(Components))
+                if (component is DrawableGameComponent && ((DrawableGameComponent)component).Visible)
+                    ((DrawableGameComponent)component).Draw(gameTime);
         }
 
         public void Dispose()
@@ -235,8 +187,8 @@ namespace Microsoft.Xna.Framework
         protected virtual void Dispose(bool disposing)
         {
             if (disposing)
-                foreach (IGameComponent component in Components)
-                    if (component is IDisposable) ((IDisposable)component).Dispose();
+                foreach (GameComponent component in Components)
+                    component.Dispose();
         }
     }
 }

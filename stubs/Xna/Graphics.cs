@@ -8,8 +8,6 @@ using System.Text;
 namespace Microsoft.Xna.Framework.Graphics
 {
     public enum SpriteBlendMode { None, AlphaBlend, Additive }
-    public enum SpriteSortMode { Deferred, Immediate, Texture, BackToFront, FrontToBack }
-    public enum SaveStateMode { None, SaveState }
     [Flags]
     public enum SpriteEffects { None = 0, FlipHorizontally = 1, FlipVertically = 2 }
     public enum Blend { Zero = 1, One = 2, SourceColor = 3, InverseSourceColor = 4, SourceAlpha = 5, InverseSourceAlpha = 6 }
@@ -43,11 +41,6 @@ namespace Microsoft.Xna.Framework.Graphics
         internal GraphicsDevice(int width, int height)
         {
             RenderState = new RenderState();
-            SetSize(width, height);
-        }
-
-        internal void SetSize(int width, int height)
-        {
             Viewport v = new Viewport();
             v.Width = width;
             v.Height = height;
@@ -112,12 +105,11 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public int Width { get; private set; }
         public int Height { get; private set; }
-        public string Name { get; set; }
-        public bool IsDisposed { get; private set; }
+        public string Name { get; private set; }
 
         public void SetData<T>(T[] data) where T : struct { }
 
-        public void Dispose() { IsDisposed = true; }
+        public void Dispose() { }
     }
 
     /// <summary>
@@ -163,14 +155,10 @@ namespace Microsoft.Xna.Framework.Graphics
 
         public void Begin() { }
         public void Begin(SpriteBlendMode blendMode) { }
-        public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode) { }
-        public void Begin(SpriteBlendMode blendMode, SpriteSortMode sortMode, SaveStateMode stateMode, Matrix transformMatrix) { }
         public void End() { }
 
         public void Draw(Texture2D texture, Vector2 position, Color color) { Screen.Sprite(texture); }
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Color color) { Screen.Sprite(texture); }
-        public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color) { Screen.Sprite(texture); }
-        public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color) { Screen.Sprite(texture); }
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth) { Screen.Sprite(texture); }
         public void Draw(Texture2D texture, Vector2 position, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth) { Screen.Sprite(texture); }
         public void Draw(Texture2D texture, Rectangle destinationRectangle, Rectangle? sourceRectangle, Color color, float rotation, Vector2 origin, SpriteEffects effects, float layerDepth) { Screen.Sprite(texture); }
@@ -178,9 +166,6 @@ namespace Microsoft.Xna.Framework.Graphics
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color) { Screen.Text(text); }
         public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color) { Screen.Text(text.ToString()); }
         public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth) { Screen.Text(text); }
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color, float rotation, Vector2 origin, float scale, SpriteEffects effects, float layerDepth) { Screen.Text(text.ToString()); }
-        public void DrawString(SpriteFont spriteFont, string text, Vector2 position, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth) { Screen.Text(text); }
-        public void DrawString(SpriteFont spriteFont, StringBuilder text, Vector2 position, Color color, float rotation, Vector2 origin, Vector2 scale, SpriteEffects effects, float layerDepth) { Screen.Text(text.ToString()); }
 
         public void Dispose() { }
     }

@@ -113,7 +113,6 @@ namespace Microsoft.Xna.Framework.Input
 
         public bool IsKeyDown(Keys key) { return held != null && Array.IndexOf(held, key) >= 0; }
         public bool IsKeyUp(Keys key) { return !IsKeyDown(key); }
-        public Keys[] GetPressedKeys() { return held == null ? new Keys[0] : (Keys[])held.Clone(); }
     }
 
     public static class GamePad
