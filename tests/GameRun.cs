@@ -40,10 +40,16 @@ namespace Tests
 
         static string Capture(string input, string storage, Action run)
         {
+            Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", storage ?? NewStorage());
+            return Capture(input, run);
+        }
+
+        /// <summary>Runs with the input on standard input and gives back what was printed.</summary>
+        public static string Capture(string input, Action run)
+        {
             TextReader oldIn = Console.In;
             TextWriter oldOut = Console.Out;
             StringWriter output = new StringWriter();
-            Environment.SetEnvironmentVariable("XNA_STORAGE_ROOT", storage ?? NewStorage());
             try
             {
                 Console.SetIn(new StringReader(input));

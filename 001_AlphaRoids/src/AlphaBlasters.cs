@@ -3302,8 +3302,8 @@ namespace AlphaRoids
             if (Multi)
             {
 
-                cPlayerOne.SnapDirection = SnapDirection;
-                cPlayerOne.RightTriggerGo = RightTriggerGo;
+                cPlayerTwo.SnapDirection = SnapDirection;
+                cPlayerTwo.RightTriggerGo = RightTriggerGo;
 
                 cPlayerTwo.EasyMode = EasyMode;
             }

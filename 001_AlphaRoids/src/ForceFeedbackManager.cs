@@ -1,24 +1,19 @@
-using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 
 namespace AlphaRoids
 {
     /// <summary>
-    /// Runs one pad's motors for each vibration added, at the strongest of those still running,
-    /// and stops them once every vibration's time is up.
+    /// Runs one pad's motors through Update: a vibration added here plays for its time, replacing
+    /// the one before it, and then the motors stop.
     /// </summary>
     public class ForceFeedbackManager
     {
-        private class Vibration
-        {
-            public float Left;
-            public float Right;
-            public double Remaining;
-        }
-
         private PlayerIndex Pad;
-        private List<Vibration> Running = new List<Vibration>();
+        private float Left;
+        private float Right;
+        private double Remaining;   // Milliseconds left of the current vibration
+        private bool Running;       // The motors are turning
 
         public ForceFeedbackManager(PlayerIndex pad)
         {
@@ -28,33 +23,24 @@ namespace AlphaRoids
         //Starts a vibration of the given strengths, for the given time in milliseconds
         public void AddVibration(float left, float right, double milliseconds)
         {
-            Running.Add(new Vibration { Left = left, Right = right, Remaining = milliseconds });
-            SetMotors();
+            Left = left;
+            Right = right;
+            Remaining = milliseconds;
         }
 
         public void Update(GameTime gameTime)
         {
-            if (Running.Count == 0)
-                return;
-
-            for (int i = Running.Count - 1; i >= 0; i--)
+            if (Remaining > 0)
             {
-                Running[i].Remaining -= gameTime.ElapsedGameTime.TotalMilliseconds;
-                if (Running[i].Remaining <= 0)
-                    Running.RemoveAt(i);
+                GamePad.SetVibration(Pad, Left, Right);
+                Running = true;
+                Remaining -= gameTime.ElapsedGameTime.TotalMilliseconds;
             }
-            SetMotors();
-        }
-
-        private void SetMotors()
-        {
-            float left = 0, right = 0;
-            foreach (Vibration v in Running)
+            else if (Running)
             {
-                left = System.Math.Max(left, v.Left);
-                right = System.Math.Max(right, v.Right);
+                GamePad.SetVibration(Pad, 0, 0);
+                Running = false;
             }
-            GamePad.SetVibration(Pad, left, right);
         }
     }
 }
