@@ -45,7 +45,6 @@ namespace Highscores2
 
     public class HighscoreEventArgs : EventArgs
     {
-        public Highscore Highscore { get; set; }
     }
 
     public class Storage
@@ -54,7 +53,6 @@ namespace Highscores2
         private const string FileName = "Highscores.xml";
 
         private readonly List<Highscore> scores = new List<Highscore>();
-        private readonly List<string> gameTypes = new List<string>();
         private StorageDevice device;
 
         public static Storage Instance { get; private set; }
@@ -77,9 +75,9 @@ namespace Highscores2
             return Instance;
         }
 
+        /// <summary>Scores are kept under any game type, so nothing needs registering.</summary>
         public void AddGameType(string gameType)
         {
-            if (!gameTypes.Contains(gameType)) gameTypes.Add(gameType);
         }
 
         /// <summary>Loads the score file from the device; false while there is no device.</summary>

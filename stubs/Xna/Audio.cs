@@ -24,7 +24,7 @@ namespace Microsoft.Xna.Framework.Audio
 
         public AudioCategory GetCategory(string name)
         {
-            return new AudioCategory(name);
+            return new AudioCategory();
         }
 
         public void Update() { }
@@ -33,17 +33,7 @@ namespace Microsoft.Xna.Framework.Audio
 
     public struct AudioCategory
     {
-        private float volume;
-
-        internal AudioCategory(string name) : this()
-        {
-            Name = name;
-            volume = 1f;
-        }
-
-        public string Name { get; private set; }
-
-        public void SetVolume(float volume) { this.volume = volume; }
+        public void SetVolume(float volume) { }
     }
 
     public class WaveBank : IDisposable

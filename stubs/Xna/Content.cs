@@ -73,7 +73,10 @@ namespace Microsoft.Xna.Framework.Content
                 return new SpriteFont(Number(doc, "Size", 12), Number(doc, "Spacing", 0));
             }
             if (type == typeof(Effect))
-                return new Effect(File.ReadAllText(Existing(path + ".fx")));
+            {
+                Existing(path + ".fx");
+                return new Effect();
+            }
             if (type == typeof(Song))
             {
                 string folder = Path.GetDirectoryName(path);

@@ -60,32 +60,12 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public struct VertexElement
     {
-        public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex)
-        {
-            Stream = stream;
-            Offset = offset;
-            VertexElementFormat = elementFormat;
-            VertexElementMethod = elementMethod;
-            VertexElementUsage = elementUsage;
-            UsageIndex = usageIndex;
-        }
-
-        public short Stream;
-        public short Offset;
-        public VertexElementFormat VertexElementFormat;
-        public VertexElementMethod VertexElementMethod;
-        public VertexElementUsage VertexElementUsage;
-        public byte UsageIndex;
+        public VertexElement(short stream, short offset, VertexElementFormat elementFormat, VertexElementMethod elementMethod, VertexElementUsage elementUsage, byte usageIndex) { }
     }
 
     public class VertexDeclaration : IDisposable
     {
-        public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements)
-        {
-            Elements = elements;
-        }
-
-        internal VertexElement[] Elements;
+        public VertexDeclaration(GraphicsDevice graphicsDevice, VertexElement[] elements) { }
 
         public void Dispose() { }
     }
@@ -126,8 +106,8 @@ namespace Microsoft.Xna.Framework.Graphics
 
         internal float CharacterWidth;
 
-        public int LineSpacing { get; set; }
-        public float Spacing { get; set; }
+        public int LineSpacing { get; private set; }
+        public float Spacing { get; private set; }
 
         public Vector2 MeasureString(string text)
         {
@@ -175,14 +155,11 @@ namespace Microsoft.Xna.Framework.Graphics
     /// </summary>
     public class Effect : IDisposable
     {
-        internal Effect(string source)
+        internal Effect()
         {
-            Source = source;
             Parameters = new EffectParameterCollection();
             Techniques = new EffectTechniqueCollection();
         }
-
-        internal string Source;
 
         public EffectParameterCollection Parameters { get; private set; }
         public EffectTechniqueCollection Techniques { get; private set; }
@@ -195,11 +172,9 @@ namespace Microsoft.Xna.Framework.Graphics
 
     public class EffectParameter
     {
-        internal object Value;
-
-        public void SetValue(float value) { Value = value; }
-        public void SetValue(Matrix value) { Value = value; }
-        public void SetValue(Texture2D value) { Value = value; }
+        public void SetValue(float value) { }
+        public void SetValue(Matrix value) { }
+        public void SetValue(Texture2D value) { }
     }
 
     public class EffectParameterCollection
