@@ -1061,12 +1061,12 @@ namespace AlphaRoids
 
             if (MultiPlay)
             {
-                if (Inputs[PlayerOne].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.A) ||
-                    Inputs[PlayerOne].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.RightShoulder))
-                    cPlayerOne.ShootBullet(true);
+                if (Inputs[PlayerTwo].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.A) ||
+                    Inputs[PlayerTwo].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.RightShoulder))
+                    cPlayerTwo.ShootBullet(true);
 
-                if (Inputs[PlayerOne].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.Start) ||
-                    Inputs[PlayerOne].KeyPressed(Microsoft.Xna.Framework.Input.Keys.P))     // Pause Game
+                if (Inputs[PlayerTwo].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.Start) ||
+                    Inputs[PlayerTwo].KeyPressed(Microsoft.Xna.Framework.Input.Keys.P))     // Pause Game
                 {
                     CurrentState = GameState.AWPaused;
                 }
@@ -1567,9 +1567,9 @@ namespace AlphaRoids
             // Any read or parse failure is ignored and the lists keep their current contents.
             try
             {
-                // Needs a connected device. If StoreSpace is still null here, the Path access
-                // below throws and is swallowed by the catch.
-                if (StoreSpace == null && device != null && device.IsConnected)
+                // Reopens after the previous call disposed it. Needs a connected device; without
+                // one the Path access below throws and is swallowed by the catch.
+                if ((StoreSpace == null || StoreSpace.IsDisposed) && device != null && device.IsConnected)
                     StoreSpace = device.OpenContainer("LocalScores");
 
                 System.Xml.Serialization.XmlSerializer     XmlS = new System.Xml.Serialization.XmlSerializer(typeof(System.Collections.Generic.List<Highscores2.Highscore>));
@@ -1582,11 +1582,8 @@ namespace AlphaRoids
                 if (FInfo.Exists)
                 {
                     // If there is a file, we want to load it and set it to Locals
-                    System.IO.FileStream  Fs = System.IO.File.Open(container.Path + @"\CWLocals", System.IO.FileMode.Open);
-
-                    CWLocalScores = (System.Collections.Generic.List<Highscores2.Highscore>)XmlS.Deserialize(Fs);
-
-                    Fs.Close();
+                    using (System.IO.FileStream  Fs = System.IO.File.Open(container.Path + @"\CWLocals", System.IO.FileMode.Open))
+                        CWLocalScores = (System.Collections.Generic.List<Highscores2.Highscore>)XmlS.Deserialize(Fs);
                 }
 
                 FInfo = new System.IO.FileInfo(container.Path + "\\ARLocals");
@@ -1594,11 +1591,8 @@ namespace AlphaRoids
                 if (FInfo.Exists)
                 {
                     // If there is a file, we want to load it and set it to Locals
-                    System.IO.FileStream Fs = System.IO.File.Open(container.Path + @"\ARLocals", System.IO.FileMode.Open);
-
-                    ARLocalScores = (System.Collections.Generic.List<Highscores2.Highscore>)XmlS.Deserialize(Fs);
-
-                    Fs.Close();
+                    using (System.IO.FileStream Fs = System.IO.File.Open(container.Path + @"\ARLocals", System.IO.FileMode.Open))
+                        ARLocalScores = (System.Collections.Generic.List<Highscores2.Highscore>)XmlS.Deserialize(Fs);
                 }
             }
             catch
@@ -1627,23 +1621,15 @@ namespace AlphaRoids
 
                 System.Xml.Serialization.XmlSerializer     XmlS = new System.Xml.Serialization.XmlSerializer(typeof(System.Collections.Generic.List<Highscores2.Highscore>));
 
-                    // Create a file and open it for writing
-                System.IO.FileStream  Fs = System.IO.File.Open(StoreSpace.Path + @"\CWLocals", System.IO.FileMode.Create);
-
+                    // Create a file and open it for writing; the stream closes even when storing fails
+                using (System.IO.FileStream  Fs = System.IO.File.Open(StoreSpace.Path + @"\CWLocals", System.IO.FileMode.Create))
                     // Store the Local Scores
-                XmlS.Serialize(Fs, CWLocalScores);
-
-                    // Close the stream
-                Fs.Close();
+                    XmlS.Serialize(Fs, CWLocalScores);
 
                     // Create a file and open it for writing
-                Fs = System.IO.File.Open(StoreSpace.Path + @"\ARLocals", System.IO.FileMode.Create);
-
+                using (System.IO.FileStream  Fs = System.IO.File.Open(StoreSpace.Path + @"\ARLocals", System.IO.FileMode.Create))
                     // Store the Local Scores
-                XmlS.Serialize(Fs, ARLocalScores);
-
-                    // Close the stream
-                Fs.Close();
+                    XmlS.Serialize(Fs, ARLocalScores);
             }
             catch
             {
@@ -3042,7 +3028,7 @@ namespace AlphaRoids
             foreach (var E in Entities)
                 if (E.ShieldTime <= 0)
                 {
-                    bool Hit = false;
+                    bool Hit = false, Contact = false;
 
                         // Add a Good Target for Roids and Ions
 
@@ -3069,8 +3055,8 @@ namespace AlphaRoids
                         pi = PlayerOne;
 
                         // In one-player games the first body contact ends the whole entity pass
-                        // for this frame.
-                        if (!MultiPlay) break;
+                        // for this frame, once its hit is counted below.
+                        Contact = !MultiPlay;
                     }
                     if (MultiPlay)
                         if (cPlayerTwo.IsAlive && Intersects(cPlayerTwo, E))
@@ -3128,6 +3114,8 @@ namespace AlphaRoids
                                 cPlayerTwo.TotalKills++;
                             }
                     }
+
+                    if (Contact) break;
 
 
                 }

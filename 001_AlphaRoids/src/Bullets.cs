@@ -161,9 +161,9 @@ namespace AlphaRoids
         protected void SpawnBullet(Vector2 Direction, Vector2 Position, int TexIndex, float Speed, bool PopOnContact, PlayerIndex Owner, Color bulletColor, bool UseBulletColor, bool Wrap)
         {
             // The spare bullet at DeadList[0] is reused. When none is left the shot is dropped.
-            Direction.Normalize();
             if (Direction != Vector2.Zero)
             {
+                Direction.Normalize();
                 if (DeadList.Count > 0)
                 {
                     DeadList[0].BulletColor = bulletColor;

@@ -33,8 +33,7 @@ namespace AlphaRoids
                 // first, so stepping either way cycles through the list.
                 if (value < 0)
                     selectedIndex = Items.Count - 1;
-
-                if (value >= Items.Count)
+                else if (value >= Items.Count)
                     selectedIndex = 0;
                 else
                     selectedIndex = value;

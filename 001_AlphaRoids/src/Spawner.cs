@@ -533,7 +533,7 @@ namespace AlphaRoids
             this.SpawnAt(new Vector2((this.Bounds.Width + this.Bounds.X) / 2, this.Bounds.Height + this.Bounds.Y), BaddState);
             this.SpawnAt(new Vector2(this.Bounds.X, (this.Bounds.Y + this.Bounds.Height) / 2), BaddState);
             this.SpawnAt(new Vector2(this.Bounds.Width + this.Bounds.X, (this.Bounds.Height + this.Bounds.Y) / 2), BaddState);
-            this.SpawnAt(new Vector2((this.Bounds.Width + this.Bounds.Y) / 2, this.Bounds.Y), BaddState);
+            this.SpawnAt(new Vector2((this.Bounds.Width + this.Bounds.X) / 2, this.Bounds.Y), BaddState);
         }
 
         /// <summary>

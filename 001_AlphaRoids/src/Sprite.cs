@@ -97,9 +97,9 @@ namespace AlphaRoids
         /// </summary>
         public float Radius { get { return ((float)this.Width + (float)this.Height) * 0.25f; } }
         /// <summary>
-        /// Width already includes Scale, so only the height term is scaled here.
+        /// Width and Height already include Scale.
         /// </summary>
-        public Vector2 Origin { get { return new Vector2(Location.X + Width / 2, Location.Y + Height * Scale / 2f); } }
+        public Vector2 Origin { get { return new Vector2(Location.X + Width / 2, Location.Y + Height / 2f); } }
         public int Width { get { if (SpriteTex != null) return (int)(SpriteTex.Width * Scale); return 0; } }
         public int Height { get { if (SpriteTex != null) return (int)(SpriteTex.Height * Scale); return 0; } }
         public Rectangle BoundingBox { get { return new Rectangle((int)Location.X, (int)Location.Y, Width, Height); } }

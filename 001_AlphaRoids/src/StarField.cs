@@ -144,7 +144,7 @@ namespace AlphaRoids
             graphics.RenderState.SourceBlend = Blend.SourceAlpha;
             graphics.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
 
-            // The array is drawn in two calls of about half each, 12000 and 11999 points for 24000
+            // The array is drawn in two calls of about half each, 12000 and 12000 points for 24000
             // stars.
             int sprites = starArray.Length / 2;
             spritesEffect.Begin();
@@ -154,7 +154,7 @@ namespace AlphaRoids
                 graphics.VertexDeclaration = starSpriteVertexDeclaration;
 
                 graphics.DrawUserPrimitives(PrimitiveType.PointList, starArray, 0, sprites);
-                graphics.DrawUserPrimitives(PrimitiveType.PointList, starArray, sprites + 1, sprites - 1);
+                graphics.DrawUserPrimitives(PrimitiveType.PointList, starArray, sprites, starArray.Length - sprites);
 
                 spritesEffect.CurrentTechnique.Passes[i].End();
             }

@@ -74,8 +74,8 @@ namespace ChainReactionSDK
         public void removeEffectInstance(cEffect e)
         {
 
-            // This is called from cEffect.update while Update is iterating _effectInstances. The
-            // removal shifts later instances down, so the next one is skipped for that frame.
+            // This is called from cEffect.update while Update is iterating _effectInstances,
+            // which walks backwards so the removal shifts no instance still to be updated.
             for (int i = 0; i < _effectInstances.Count; i++)
             {
                 if (_effectInstances[i]._effect == e)
@@ -163,7 +163,7 @@ namespace ChainReactionSDK
         public void Update(GameTime gameTime, Vector2 CamPos)
         {
             CamOffset = CamPos;
-            for (int i = 0; i < _effectInstances.Count; i++)
+            for (int i = _effectInstances.Count - 1; i >= 0; i--)
             {
                 // The camera position is pushed down before each update, so particles draw with
                 // this frame's offset.

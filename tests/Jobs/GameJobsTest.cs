@@ -74,7 +74,9 @@ namespace Tests.Jobs
             string lastPlayed = frames.Last(f => f.Contains(" | 1X | ") || f.Contains("X | : "));
             string score = over.Substring(over.IndexOf("GAME OVER! | ") + 13).Trim();
             Assert.Matches("^[0-9]+$", score);
-            Assert.Contains("] " + score + " | ", lastPlayed.Replace("Level 1! | ", ""));
+            // The enemy that rams the ship for the last time is killed and scored too.
+            string played = lastPlayed.Replace("Level 1! | ", "");
+            Assert.True(int.Parse(score) > int.Parse(played.Substring(played.IndexOf("] ") + 2).Split(' ')[0]));
         }
 
         [Fact]
@@ -266,11 +268,13 @@ namespace Tests.Jobs
             File.Move(image, image + ".away");
             try
             {
-                string output = GameRun.Play("*3\n" + Press("DPadDown") + Press("A") + "*3\n" + Press("A") + "*3000\n");
+                // A held on "View Error Details" for a tenth of a second does not close the details.
+                string output = GameRun.Play("*3\n" + Press("DPadDown") + "A *6\n*120\n" + Press("A") + "*3000\n");
                 Assert.Contains("[Guide] Unexpected Error: The game had an unexpected error and had to shut down. We're sorry for the inconvenience. [Exit to Dashboard | View Error Details] focus 0", output);
                 Assert.Contains("[Guide] chose 1", output);
                 Assert.Contains("ContentLoadException", output);
                 Assert.Contains("ContentLoadException: Error loading \"Images\\Upgraydd\"", output);
+                Assert.True(Frames(output).Count(f => f.Contains("ContentLoadException")) >= 2);
                 Assert.True(Frames(output).Length < 100);
             }
             finally

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
 using ChainReactionSDK;
@@ -72,16 +73,40 @@ namespace Tests.Library
             Assert.InRange(600 - last, 0, 12); // it keeps firing to the end
             Assert.All(gaps, gap => Assert.InRange(gap, 7, 13));
             Assert.Contains(gaps, gap => gap < 13);
+
+            // A frame of under 1 ms inside the window counts as 1 ms.
+            cParticleSystem open = Lib.System(new Game(), Lib.Blueprint(0, 0, "None", true, Lib.Emit(0, 200, 1)) + Lib.Blueprint(1, 0, "None", false));
+            open.spawnEffect("Fx");
+            open.Update(new GameTime(TimeSpan.Zero, TimeSpan.FromTicks(5000), TimeSpan.Zero, TimeSpan.FromTicks(5000)), Vector2.Zero);
+        }
+
+        // An emit arc with no velocity has no sideways direction: its arc and emit ranges spread
+        // nothing, and the particle starts still at its parent.
+        [Fact]
+        public void EmitArc_WithoutVelocity_SpreadsNothing()
+        {
+            string still = "Position: [X:0,Y:0] Velocity: [X:0,Y:0] Emit Range: [X:5,Y:5] Arc Range: [X:40,Y:40]";
+            cParticleSystem system = Lib.System(new Game(), Lib.Blueprint(0, 100, "None", true, Lib.Emit(0, 16, 1, still)) + Lib.Blueprint(1, 100, "None", false));
+            cEffect fx = system.spawnEffect("Fx");
+            fx.BaseEmitterPosition = new Vector2(50, 70);
+
+            system.Update(Lib.Step, Vector2.Zero);
+            cParticle emitted = Lib.Elements(fx).Last();
+            Assert.Equal(new Vector2(50, 70), emitted.Pos);
+            Assert.Equal(Vector2.Zero, emitted.Vel);
         }
 
         // Explode trigger: nothing while the parent lives; on its death, emitHowMany particles
-        // start where the parent is. The parent, emitted once, rises 2 a frame (100 / 50, Y up).
-        [Fact]
-        public void ExplodeTrigger_BurstsEmitHowManyAtTheParentOnDeath()
+        // start where the parent is, unless explodeOnDeath is off. The parent, emitted once,
+        // rises 2 a frame (100 / 50, Y up).
+        [Theory]
+        [InlineData(true, 12)]
+        [InlineData(false, 0)]
+        public void ExplodeTrigger_BurstsEmitHowManyAtTheParentOnDeath(bool onDeath, int burstCount)
         {
             string rising = "Position: [X:0,Y:0] Velocity: [X:0,Y:100] Emit Range: [X:0,Y:0] Arc Range: [X:0,Y:0]";
             cParticleSystem system = Lib.System(new Game(), Lib.Blueprint(0, 10, "None", true, Lib.Emit(0, 16, 1, rising))
-                + Lib.Blueprint(1, 40, "None", false, Lib.Explode(12, 1, 2, 2)) + Lib.Blueprint(2, 0, "None", false));
+                + Lib.Blueprint(1, 40, "None", false, Lib.Explode(12, 1, 2, 2, onDeath)) + Lib.Blueprint(2, 0, "None", false));
             cEffect fx = system.spawnEffect("Fx");
             fx.BaseEmitterPosition = new Vector2(50, 70);
             fx.DestroyWhenDone = false; // else the dead emitter, still listed, ends the effect at once
@@ -92,7 +117,7 @@ namespace Tests.Library
 
             system.Update(Lib.Step, Vector2.Zero); // age 48 > 40, at (50, 64)
             List<cParticle> burst = Lib.Elements(fx);
-            Assert.Equal(12, burst.Count);
+            Assert.Equal(burstCount, burst.Count);
             Assert.All(burst, p =>
             {
                 Assert.Equal(50f, p.Pos.X - p.Vel.X, 3);

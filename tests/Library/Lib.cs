@@ -72,10 +72,10 @@ namespace Tests.Library
                 + Property("emitID", emitId) + Property("elementType", 0) + Property("arc", arc) + "</trigger>";
         }
 
-        public static string Explode(int howMany, float min, float max, int emitId)
+        public static string Explode(int howMany, float min, float max, int emitId, bool onDeath = true)
         {
             return "<trigger type=\"cExplodeTrigger\">" + Property("min", min) + Property("max", max) + Property("emitID", emitId)
-                + Property("elementType", 0) + Property("emitHowMany", howMany) + Property("explodeOnDeath", "true") + "</trigger>";
+                + Property("elementType", 0) + Property("emitHowMany", howMany) + Property("explodeOnDeath", onDeath ? "true" : "false") + "</trigger>";
         }
 
         /// <summary>

@@ -26,7 +26,8 @@ namespace Tests.Library
         }
 
         // The events around a percent: the last at or below it and the first above it, whatever
-        // the order they are listed in; below every inner event the first listed stays.
+        // the order they are listed in; below every inner event the first listed stays, and past
+        // the last inner one the event at 100 follows.
         [Fact]
         public void SurroundingEvents_AreThePairAroundThePercent()
         {
@@ -40,6 +41,7 @@ namespace Tests.Library
             Assert.Equal(new[] { 30, 60 }, around(50));
             Assert.Equal(new[] { 30, 60 }, around(30));
             Assert.Equal(new[] { 0, 20 }, around(10));
+            Assert.Equal(new[] { 70, 100 }, around(80));
         }
 
         // A blueprint reads every attribute (floats in invariant culture), finds its design by

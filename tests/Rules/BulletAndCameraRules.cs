@@ -9,7 +9,8 @@ namespace Tests.Rules
     public class BulletRules
     {
         // A plain bullet moves Speed along its direction each update, lives as long as it stays
-        // in Bounds (whatever the time) and goes back to the pool once it leaves them.
+        // in Bounds (whatever the time) and goes back to the pool once it leaves them. A shot
+        // with no direction is not fired.
         [Fact]
         public void Plain_bullet_lives_until_it_leaves_the_play_zone()
         {
@@ -19,7 +20,9 @@ namespace Tests.Rules
                 Bullets b = h.NewBullets();
                 b.SpawnBullet(new Vector2(1, 0), new Vector2(1790, 500), 0, 25f, true, PlayerIndex.One);
                 b.SpawnBullet(new Vector2(0, 1), new Vector2(500, 100), 0, 1f, true, PlayerIndex.One);
+                b.SpawnBullet(Vector2.Zero, new Vector2(500, 100), 0, 1f, true, PlayerIndex.One);
                 Bullet fast = b[0], slow = b[1];
+                log.Add(b.Count);
                 b.Update(Time.Step(1 / 60.0), Vector2.Zero);
                 log.Add(fast.Position.X); log.Add(fast.Alive);
                 b.Update(Time.Step(1 / 60.0), Vector2.Zero);
@@ -27,7 +30,7 @@ namespace Tests.Rules
                 for (int i = 0; i < 120; i++) b.Update(Time.Step(1 / 60.0), Vector2.Zero);
                 log.Add(slow.Alive); log.Add(slow.Position.Y);
             });
-            Assert.Equal(new object[] { 1815f, true, false, 1, true, 222f }, log);
+            Assert.Equal(new object[] { 2, 1815f, true, false, 1, true, 222f }, log);
         }
 
         // Saucer shots (Wrap) come back in on the far side and die after 0.63 s.
@@ -115,16 +118,17 @@ namespace Tests.Rules
             Assert.InRange(maxStep, 5.9f, 6f);
             Assert.InRange(cam.Position.X, 639f, 641f);
 
-            // Easing: a fifth of the way a frame, from 1 up to PanSpeed (6).
+            // Easing: a fifth of the way a frame, from 1 up to PanSpeed (6), landing on a target
+            // less than 1 away.
             var steps = new List<float>();
-            foreach (float move in new[] { 300f, 10f })
+            foreach (float move in new[] { 300f, 10f, 0.5f })
             {
                 SimpleCam fresh = NewCam();
                 fresh.MoveTarget(new Vector2(move, 0));
                 fresh.Update(Time.Step(1 / 60.0));
                 steps.Add(fresh.Position.X);
             }
-            Assert.Equal(new[] { 6f, 2f }, steps);
+            Assert.Equal(new[] { 6f, 2f, 0.5f }, steps);
         }
 
         // G3/G6: the right bumper (and again Pause) zooms out; a zoomed camera neither pans nor

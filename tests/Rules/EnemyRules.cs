@@ -94,6 +94,21 @@ namespace Tests.Rules
             Assert.All(wave, r => Assert.Equal(RoidTypes.Large, r.Type));
             Assert.Equal(level + 1, next);
         }
+
+        // G5: with all 60 rocks of the pool on the field, a new wave's rocks are dropped.
+        [Fact]
+        public void A_wave_on_a_full_pool_is_dropped()
+        {
+            int count = 0;
+            Host.Run("", h =>
+            {
+                RoidManager roids = NewRoids(h);
+                for (int i = 0; i < 60; i++) roids.SpawnRoid(RoidTypes.Small, new Vector2(200, 400));
+                roids.SpawnLevel();
+                count = roids.Count;
+            });
+            Assert.Equal(60, count);
+        }
     }
 
     public class SpawnerRules
@@ -165,6 +180,42 @@ namespace Tests.Rules
                 log.Add(bad[bad.Count - 1].Type.ToString());
             });
             Assert.Equal(new[] { "12x" + type + ",1x3", type.ToString() }, log);
+        }
+
+        // G4: a chaser with both players in reach goes for the nearer one.
+        [Fact]
+        public void Chaser_goes_for_the_nearer_of_two_players()
+        {
+            Vector2 chased = Vector2.Zero;
+            Host.Run("", h =>
+            {
+                BaddyManager bad = Wire(h, new BaddyManager(h, h.BuildWorld().NewBullets(), h.Particles, Host.PlayZone));
+                bad.SpawnBaddy(1, new Vector2(1000, 500));
+                bad[0].ShieldTime = 0;
+                bad.Target = new Vector2(1300, 500);
+                bad.TargetTwo = new Vector2(800, 500);
+                bad.Update(Time.Step(1 / 60.0), Vector2.Zero, true);
+                chased = bad[0].CurrentTarget;
+            });
+            Assert.Equal(new Vector2(800, 500), chased);
+        }
+
+        // G3: a dead enemy explodes from the middle of its ship, scaled (type 3: 0.9).
+        [Fact]
+        public void Explosion_starts_at_the_middle_of_the_scaled_ship()
+        {
+            Vector2 middle = Vector2.Zero, at = Vector2.One;
+            Host.Run("", h =>
+            {
+                BaddyManager bad = Wire(h, new BaddyManager(h, h.BuildWorld().NewBullets(), h.Particles, Host.PlayZone));
+                bad.SpawnBaddy(3, new Vector2(1000, 500));
+                Baddy dead = bad[0];
+                dead.Kill();
+                bad.Update(Time.Step(1 / 60.0), Vector2.Zero, false);
+                middle = dead.Location + new Vector2(dead.Width, dead.Height) / 2;
+                at = dead.Explode.BaseEmitterPosition;
+            });
+            Assert.Equal(middle, at);
         }
 
         // G3: an enemy spawned within 13 radii of the player waits unseen; it comes in once the

@@ -91,8 +91,10 @@ namespace Tests.Rules
                     game.Call("ApplyOptions");
                     rightTrigger.Add(game.Get<bool>("RightTriggerGo"));
                 }
+                item.SelectedIndex = -1;                 // back from the first wraps to the last
+                seen.Add(item.SelectedItem);
             });
-            Assert.Equal(new[] { "Left Trigger", "Right Trigger", "Left Trigger" }, seen);
+            Assert.Equal(new[] { "Left Trigger", "Right Trigger", "Left Trigger", "Right Trigger" }, seen);
             Assert.Equal(new[] { true, false }, rightTrigger);
         }
 

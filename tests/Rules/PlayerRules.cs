@@ -202,5 +202,27 @@ namespace Tests.Rules
             });
             Assert.Equal(new object[] { true, "1 1", "False True", "True False" }, log);
         }
+
+        // G3: in a one-player game, an enemy that runs into the shielded ship dies and scores.
+        [Fact]
+        public void Enemy_ramming_the_shielded_ship_dies_and_scores()
+        {
+            var log = new List<object>();
+            Rig.Run(game =>
+            {
+                var spawn = game.Get<Spawner>("Spawn");
+                var one = game.Get<Player>("cPlayerOne");
+                one.Init(ControlType.DualStick, PlayerIndex.One);
+                spawn.Target = new Vector2(-1921, -1081);
+                spawn.SpawnBaddy(1, one.Location);
+                AlphaRoids.Baddies.Baddy rammer = spawn[0];
+                rammer.ShieldTime = 0;
+                game.TestCollisions(spawn.Entities.ToList(), game.Get<Bullets>("BaddyBullets"), game.Get<Bullets>("PlayerBullets"), Time.Step(1 / 60.0));
+                log.Add(rammer.IsAlive);
+                log.Add(one.Score == rammer.PointVal);
+                log.Add(one.IsAlive);
+            });
+            Assert.Equal(new object[] { false, true, true }, log);
+        }
     }
 }

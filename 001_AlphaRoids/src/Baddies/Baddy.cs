@@ -400,8 +400,10 @@ namespace AlphaRoids.Baddies
                 {
                     if (Target == badTarget)
                         CurrentTarget = TargetTwo;
-                    if (TargetTwo == badTarget)
+                    else if (TargetTwo == badTarget)
                         CurrentTarget = Target;
+                    else
+                        CurrentTarget = DistToTarget1 <= DistToTarget2 ? Target : TargetTwo;
                 }
                 else if (MathHelper.Distance(DstTg1ToCurr, DstTg2ToCurr) <= 5)
                     CurrentTarget = DstTg1ToCurr <= DstTg2ToCurr ? Target : TargetTwo;

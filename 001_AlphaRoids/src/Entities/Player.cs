@@ -501,7 +501,7 @@ namespace AlphaRoids.Entities
                 this.Explode.DestroyWhenDone = true;
             }
             this.Engine.DestroyWhenDone = false;
-            if (this.CurrentType == ControlType.ShootUp)
+            if (Type == ControlType.ShootUp)
                 Location = new Vector2(Bounds.Width / 2, Bounds.Height - 20);
             else
             {

@@ -342,11 +342,13 @@ namespace AlphaRoids.Entities
         }
 
         /// <summary>
-        /// Needs at least one roid in DeadList, because its Radius sets the keep-away distance.
+        /// The first roid in DeadList sets the keep-away distance by its Radius; with none left
+        /// the point is not nudged, and SpawnRoid drops the spawn.
         /// </summary>
         public Vector2 GetRandomLocation()
         {
             Vector2 SpawnHere = new Vector2(Rand.Next(Bounds.Width), Rand.Next(Bounds.Height));
+            if (DeadList.Count == 0) return SpawnHere;
             // A point within 10 radii of a target gets one fixed nudge of (-50, +50). The point is
             // not tested again afterwards.
             if (Vector2.Distance(SpawnHere, Target) < (DeadList[0].Radius * 10)) { SpawnHere.X -= 50; SpawnHere.Y += 50; }

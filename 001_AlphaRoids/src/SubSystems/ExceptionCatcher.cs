@@ -21,7 +21,7 @@ namespace AlphaRoids.SubSystems
 
     	private readonly Exception exception;
 
-    	private bool shownMessage, displayException;
+    	private bool shownMessage, displayException, released;
     	private SpriteBatch batch;
     	private SpriteFont font;
 		
@@ -103,7 +103,9 @@ namespace AlphaRoids.SubSystems
 
             if (displayException)
             {
-                // Any of Start, Back, A or B on any pad leaves the details screen.
+                // Any of Start, Back, A or B on any pad leaves the details screen, once all of them
+                // have been let go since it opened, so the press that chose it does not close it.
+                bool held = false;
                 for (var player = 0; player < 4; player++)
                 {
                     var gs = GamePad.GetState((PlayerIndex)player);
@@ -113,9 +115,12 @@ namespace AlphaRoids.SubSystems
                     gs.IsButtonDown(Buttons.A) ||
                     gs.IsButtonDown(Buttons.B))
                     {
-                        Exit();
+                        held = true;
                     }
                 }
+                if (held && released)
+                    Exit();
+                released |= !held;
             }
 
             base.Update(gameTime);

@@ -69,6 +69,8 @@ namespace AlphaRoids.SubSystems
 
         public void FlashScreen()
         {
+            // Each flash starts again from SetColor's alpha of 200, after the last one faded.
+            Colour.A = 200;
             Enabled = true;
             Elapsed = 0;
         }

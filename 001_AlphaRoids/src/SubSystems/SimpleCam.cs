@@ -88,11 +88,11 @@ namespace AlphaRoids.SubSystems
         {   get { return new Rectangle(ViewArea.X, ViewArea.Y + (ViewArea.Height - (int)(ViewArea.Height * fieldSize)), ViewArea.Width, (int)(ViewArea.Height * fieldSize)); }  }
 
         /// <summary>
-        /// Offset and shrunk by twice fieldSize. At .25 and an 800x600 view, it starts at x+400,
-        /// y+300 and is 400x300.
+        /// Offset by fieldSize and shrunk by twice fieldSize. At .25 and an 800x600 view, it starts
+        /// at x+200, y+150 and is 400x300.
         /// </summary>
         private Rectangle CenterField
-        {  get { return new Rectangle(ViewArea.X + (int)(ViewArea.Width * (fieldSize * 2)), ViewArea.Y + (int)(ViewArea.Height * (fieldSize * 2)), ViewArea.Width - (int)(ViewArea.Width * (fieldSize * 2)), ViewArea.Height - (int)(ViewArea.Height * (fieldSize * 2))); }  }
+        {  get { return new Rectangle(ViewArea.X + (int)(ViewArea.Width * fieldSize), ViewArea.Y + (int)(ViewArea.Height * fieldSize), ViewArea.Width - (int)(ViewArea.Width * (fieldSize * 2)), ViewArea.Height - (int)(ViewArea.Height * (fieldSize * 2))); }  }
 
         /// <summary>
         /// Moves only the target, by PanSpeed per strip touched. Touching opposite strips cancels
@@ -246,10 +246,11 @@ namespace AlphaRoids.SubSystems
                     direction.Normalize();
 
                 // Speed is a fifth of the remaining distance, clamped to MinPanSpeed..PanSpeed
-                // (1..6 by default). At 100 units away it moves 6, and at 10 away it moves 2.
+                // (1..6 by default) and never past the target. At 100 units away it moves 6, at
+                // 10 away it moves 2, and under 1 away it lands on the target.
                 float speed = distance / 5;
 
-                speed = MathHelper.Clamp(speed, MinPanSpeed, PanSpeed);
+                speed = MathHelper.Min(MathHelper.Clamp(speed, MinPanSpeed, PanSpeed), distance);
                 Position += direction * speed;
 
                 

@@ -91,6 +91,7 @@ namespace ChainReactionSDK.Engine
             catch (XmlException ex)
             {
                 System.Console.WriteLine("XML PARSE ERROR: " + ex.Message);
+                throw;
             }
             System.Console.WriteLine();
         }
@@ -102,9 +103,10 @@ namespace ChainReactionSDK.Engine
         public void parseBlueprints(string URL, cEffect effect)
         {
             // BLUEPRINTS
+            XmlTextReader reader = null;
             try
             {
-                XmlTextReader reader = new XmlTextReader(URL + "blueprintsTemp");
+                reader = new XmlTextReader(URL + "blueprintsTemp");
                 reader.XmlResolver = null;
                 cParticleBlueprint curBP = null;
                 iTrigger curTrigger = null;
@@ -146,11 +148,16 @@ namespace ChainReactionSDK.Engine
                             break;
                     }
                 }
-                reader.Close();
             }
             catch (XmlException ex)
             {
                 System.Console.WriteLine("XML PARSE ERROR: " + ex.Message);
+                throw;
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
             }
             System.Console.WriteLine();
         }

@@ -119,19 +119,21 @@ namespace ChainReactionSDK.Engine
             // Entries are extracted beside the archive itself. The same folder is then parsed, and
             // the files are deleted after parsing.
             string tempfolder = Path.GetDirectoryName(effectURL) + "\\";
-            ZipFile zf = Ionic.Zip.ZipFile.Read(effectURL, new ReadOptions { Encoding = enc8 });
-            foreach (ZipEntry e in zf)
+            using (ZipFile zf = Ionic.Zip.ZipFile.Read(effectURL, new ReadOptions { Encoding = enc8 }))
             {
-                e.Extract(tempfolder);
-            }
+                foreach (ZipEntry e in zf)
+                {
+                    e.Extract(tempfolder);
+                }
 
-            // Designs are parsed before blueprints because each blueprint resolves its "visualRep"
-            // attribute through VisRepManager.getRep.
-            _visualManager.parseDesigns(tempfolder, gd);
-            _blueprintManager.parseBlueprints(tempfolder, this);
-            foreach (ZipEntry e in zf)
-            {
-                File.Delete(Path.Combine(tempfolder, e.FileName));
+                // Designs are parsed before blueprints because each blueprint resolves its
+                // "visualRep" attribute through VisRepManager.getRep.
+                _visualManager.parseDesigns(tempfolder, gd);
+                _blueprintManager.parseBlueprints(tempfolder, this);
+                foreach (ZipEntry e in zf)
+                {
+                    File.Delete(Path.Combine(tempfolder, e.FileName));
+                }
             }
         }
 

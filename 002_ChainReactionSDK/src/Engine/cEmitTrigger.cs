@@ -96,9 +96,9 @@ namespace ChainReactionSDK.Engine
 				{
 					// Between the two bounds it fires with chance about 1/howMany per frame,
 					// spreading the spawn over the window. Example: window 1000 ms, 16 ms frames
-					// gives howMany 62. A frame of 0 ms throws divide-by-zero; a window narrower
-					// than one frame gives howMany 0, and Random.Next(0, 0) returns 0 so it fires.
-					int howMany = (_timeMax - _timeMin) / gameTime.ElapsedGameTime.Milliseconds;
+					// gives howMany 62. A frame under 1 ms counts as 1 ms; a window narrower than
+					// one frame gives howMany 0, and Random.Next(0, 0) returns 0 so it fires.
+					int howMany = (_timeMax - _timeMin) / Math.Max(1, gameTime.ElapsedGameTime.Milliseconds);
 					if(cMath.RandRange(0, howMany) == 0)
 					{
                         _age = 0;
@@ -109,12 +109,14 @@ namespace ChainReactionSDK.Engine
         }
 
         /// <summary>
-        /// Scales vec to length len, keeping direction; a negative len flips it. A zero vector
-        /// divides by zero and gives NaN components.
+        /// Scales vec to length len, keeping direction; a negative len flips it. A zero vector has
+        /// no direction and stays zero.
         /// </summary>
         private Vector2 newLength(Vector2 vec, float len)
         {
             float scl = vec.Length();
+            if (scl == 0)
+                return vec;
             float x = vec.X;
             float y = vec.Y;
             x /= scl / len;

@@ -122,7 +122,8 @@ namespace ChainReactionSDK.Engine
 
 		public void onDeath()
 		{
-			trigger();
+			if(_explodeOnDeath)
+				trigger();
 		}
 		
 		public iTrigger clone(cParticle parent, cEffect effect)

@@ -81,10 +81,6 @@ namespace ChainReactionSDK.Engine
                 Vector4 colour = getColor();
 
                 v2 *= _effect.EffectScale;
-                
-                // Size is scaled by CamScale here and again in destRect, so the camera scale
-                // applies twice to width and height.
-                v2 *= CamScale;
 
                 float stretchAmount = 0.0f;
                 if (_blueprint.StretchToVelocity)
@@ -123,8 +119,9 @@ namespace ChainReactionSDK.Engine
         
         private Vector2 getDimensions()
         {
-			// Life percent, e.g. age 250 of maxAge 1000 is 25; maxAge 0 divides by zero here.
-			float percentScalar = 100.0f / (float)_maxAge;
+			// Life percent, e.g. age 250 of maxAge 1000 is 25; a particle that never dies (maxAge 0
+			// or below) stays at 0.
+			float percentScalar = _maxAge > 0 ? 100.0f / (float)_maxAge : 0;
             int findPercentColour = (int)(_age * percentScalar);
 			
 			// The pair of events is looked up again only once the percent reaches the later event,

@@ -54,7 +54,7 @@ namespace ChainReactionSDK.Engine
 
             for (int i = 0; i < _textures.Count; i++)
             {
-                if (_textures[i].URL == URL)
+                if (_textures[i].URL == URL.Split('.')[0].Remove(0, 8))
                 {
                     return _textures[i];
 
@@ -88,7 +88,7 @@ namespace ChainReactionSDK.Engine
 
             for (int i = 0; i < _textures.Count; i++)
             {
-                if (_textures[i].URL == URL)
+                if (_textures[i].URL == URL.Split('.')[0])
                 {
                     return _textures[i];
 
@@ -126,8 +126,7 @@ namespace ChainReactionSDK.Engine
             {
                 for (int i = 0; i < _textures.Count; i++)
                 {
-                    // Only textures loaded through this manager are disposed. Duplicate entries
-                    // for the same content asset get Dispose called more than once.
+                    // Only textures loaded through this manager are disposed.
                     _textures[i].Texture.Dispose();
                 }
             }

@@ -69,6 +69,7 @@ namespace ChainReactionSDK.Engine
             catch (XmlException ex)
             {
                 Console.WriteLine("XML PARSE ERROR: " + ex.Message);
+                throw;
             }
             Console.WriteLine();
         }
@@ -76,10 +77,11 @@ namespace ChainReactionSDK.Engine
         public void parseDesigns(string URL, GraphicsDevice gd)
         {
             // DESIGNS
+            XmlTextReader reader = null;
             try
             {
                 // The file name is added straight onto URL, so it must end with a separator.
-                XmlTextReader reader = new XmlTextReader(URL + "designsTemp");
+                reader = new XmlTextReader(URL + "designsTemp");
                 reader.XmlResolver = null;
                 cVisualRepresentation curDesign = null;
                 while (reader.Read())
@@ -102,11 +104,16 @@ namespace ChainReactionSDK.Engine
                             break;
                     }
                 }
-                reader.Close();
             }
             catch (XmlException ex)
             {
                 Console.WriteLine("XML PARSE ERROR: " + ex.Message);
+                throw;
+            }
+            finally
+            {
+                if (reader != null)
+                    reader.Close();
             }
             Console.WriteLine();
         }

@@ -64,14 +64,14 @@ namespace ChainReactionSDK.Engine
         }
 
         /// <summary>
-        /// Returns the last event at or below percent and the first above it. Needs at least two
-        /// events or the indexing throws. Events at 0 or 1 percent never match the search, so the
-        /// first two in the list stay as defaults.
+        /// Returns the last event at or below percent and the first above it, up to 100. Needs at
+        /// least two events or the indexing throws. Events at 0 or 1 percent never match the
+        /// lower search, so the first two in the list stay as defaults.
         /// </summary>
         public cEvent[] getSurroundingEvents(int percent)
         {
             int minPercent = 1;
-            int maxPercent = 100;
+            int maxPercent = 101;
             cEvent[] returnEvents = new cEvent[2];
             returnEvents[0] = _events[0];
             returnEvents[1] = _events[1];

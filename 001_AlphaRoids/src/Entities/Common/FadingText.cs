@@ -62,10 +62,9 @@ namespace AlphaRoids.Entities.Common
                 if (activeTime > MaxTime * 0.25)
                 {
                     CurrentScale -= ScaleDecriment() * (float)gameTime.ElapsedGameTime.TotalSeconds;
-                    // Byte subtraction wraps in unchecked code, so alpha can jump back toward 255
-                    // if the step exceeds the remaining value; a step that casts to 0 leaves alpha
-                    // unchanged that frame.
-                    textColor.A -= (byte)(512.0 * ((MaxTime * 0.75) * gameTime.ElapsedGameTime.TotalSeconds));
+                    // The steps add up to at most 255 over the fading time, so the byte never
+                    // wraps; a step that casts to 0 leaves alpha unchanged that frame.
+                    textColor.A -= (byte)(255.0 / (MaxTime * 0.75) * gameTime.ElapsedGameTime.TotalSeconds);
                 }
                 else
                 {

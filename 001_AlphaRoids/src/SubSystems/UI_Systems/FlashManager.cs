@@ -53,10 +53,9 @@ namespace AlphaRoids.SubSystems.UI_Systems
 
         public void Draw(SpriteBatch batch)
         {
-            // With Multi off this loop breaks after its first pass, which is the last index, so
-            // the newest flash draws rather than index 0; when more than one is active, nothing is
-            // drawn.
-            for (int i = ActiveList.Count - 1; i >= 0; i--)
+            // With Multi off this loop breaks after its first pass, index 0, the flash that
+            // Update advances; with Multi on every flash draws, the newest last.
+            for (int i = 0; i < ActiveList.Count; i++)
             {
                 if (Multi || i == 0)
                     ActiveList[i].Draw(batch);
