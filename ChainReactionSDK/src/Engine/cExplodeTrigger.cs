@@ -108,9 +108,9 @@ namespace ChainReactionSDK.Engine
 						// Each axis is drawn separately from [-veloc, veloc], so the speed is not
 						// fixed: with veloc 2 a particle can get (2, 2) or (0, 0).
 						float veloc = cMath.RandRange(_minVelocity, _maxVelocity);
-						float veloc1 = cMath.RandRange(-veloc, veloc);
-						float veloc2 = cMath.RandRange(-veloc, veloc);
-						p.Vel = new Vector2(veloc1, veloc2);
+						float velX = cMath.RandRange(-veloc, veloc);
+						float velY = cMath.RandRange(-veloc, veloc);
+						p.Vel = new Vector2(velX, velY);
 						// Copies the position as it stands now, so later movement of the parent
 						// does not drag the child.
 						p.Pos = new Vector2(_parent.Pos.X, _parent.Pos.Y);    

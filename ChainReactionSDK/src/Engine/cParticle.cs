@@ -47,8 +47,7 @@ namespace ChainReactionSDK.Engine
             if (_blueprint.GravityAffected)
                 _vel += new Vector2(0, _blueprint.GravityForce);
 
-            int milliseconds = gameTime.ElapsedGameTime.Milliseconds;
-            _age += milliseconds;
+            _age += gameTime.ElapsedGameTime.Milliseconds;
 
             if (_triggers != null)
             {
@@ -77,10 +76,10 @@ namespace ChainReactionSDK.Engine
         {
             if (_blueprint.VisualRep != null && _blueprint.VisualRep.Texture != null)
             {
-                Vector2 v2 = getDimensions();
+                Vector2 size = getDimensions();
                 Vector4 colour = getColor();
 
-                v2 *= _effect.EffectScale;
+                size *= _effect.EffectScale;
 
                 float stretchAmount = 0.0f;
                 if (_blueprint.StretchToVelocity)
@@ -100,8 +99,8 @@ namespace ChainReactionSDK.Engine
                 Rectangle destRect = new Rectangle(
 					(int)((_pos.X - CamOffset.X) * CamScale), 
 					(int)((_pos.Y - CamOffset.Y) * CamScale), 
-					(int)((v2.X + stretchAmount) * CamScale), 
-					(int)(v2.Y * CamScale));
+					(int)((size.X + stretchAmount) * CamScale), 
+					(int)(size.Y * CamScale));
 
                 batch.Draw(_blueprint.VisualRep.Texture, destRect, null, new Color(colour), orientation, new Vector2(_blueprint.VisualRep.Texture.Width / 2, _blueprint.VisualRep.Texture.Height / 2), SpriteEffects.None, 0);
             }
@@ -113,38 +112,36 @@ namespace ChainReactionSDK.Engine
         private Vector4 getColor()
         {
             Vector4 vec = _events[1].Colour - _events[0].Colour;
-			Vector4 retVec = (vec * (_percentThroughTween / 100.0f)) + _events[0].Colour;			
-			return retVec;
+			return (vec * (_percentThroughTween / 100.0f)) + _events[0].Colour;
         }
         
         private Vector2 getDimensions()
         {
 			// Life percent, e.g. age 250 of maxAge 1000 is 25; a particle that never dies (maxAge 0
 			// or below) stays at 0.
-			float percentScalar = _maxAge > 0 ? 100.0f / (float)_maxAge : 0;
-            int findPercentColour = (int)(_age * percentScalar);
+			float percentScalar = _maxAge > 0 ? 100.0f / _maxAge : 0;
+            int lifePercent = (int)(_age * percentScalar);
 			
 			// The pair of events is looked up again only once the percent reaches the later event,
 			// not every frame.
-			if ( (_events == null) || (_events[1].Percent <= findPercentColour) )
-                _events = _blueprint.VisualRep.getSurroundingEvents(findPercentColour);
+			if ( (_events == null) || (_events[1].Percent <= lifePercent) )
+                _events = _blueprint.VisualRep.getSurroundingEvents(lifePercent);
 
 			// Two events at the same percent make tweenLength 0 and the divide gives infinity.
 			_tweenLength = (_events[1].Percent - _events[0].Percent);
             int diffScaleW = _events[1].ScaleW - _events[0].ScaleW;
             int diffScaleH = _events[1].ScaleH - _events[0].ScaleH;
-			percentScalar = 100.0f / (float)_tweenLength;
+			percentScalar = 100.0f / _tweenLength;
 			// Percent through the current stage: events at 20 and 60 with life at 40 give 50.
-			_percentThroughTween = (int)((findPercentColour - _events[0].Percent) * percentScalar);
+			_percentThroughTween = (int)((lifePercent - _events[0].Percent) * percentScalar);
 
             int scaleW = (int)(diffScaleW * (_percentThroughTween / 100.0f)) + _events[0].ScaleW;
             int scaleH = (int)(diffScaleH * (_percentThroughTween / 100.0f)) + _events[0].ScaleH;
 
-            int texWidth = _blueprint.VisualRep.Width;
-            int texHeight = _blueprint.VisualRep.Height;
+            int repWidth = _blueprint.VisualRep.Width;
+            int repHeight = _blueprint.VisualRep.Height;
             // scaleW and scaleH are percentages of the design's declared size, not the texture's.
-            Vector2 returnVec2 = new Vector2(texWidth * ((float)scaleW / 100.0f), texHeight * ((float)scaleH / 100.0f));
-            return returnVec2;
+            return new Vector2(repWidth * (scaleW / 100.0f), repHeight * (scaleH / 100.0f));
         }
     }
 }

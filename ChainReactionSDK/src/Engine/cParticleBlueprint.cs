@@ -18,7 +18,7 @@ namespace ChainReactionSDK.Engine
         private int _lifespanMax;
         private bool _orientToVelocity;
         private bool _stretchToVelocity;
-        private float _stectchToVelocityMultiplier;
+        private float _stretchToVelocityMultiplier;
 
         private cVisualRepresentation _rep;
 
@@ -72,8 +72,8 @@ namespace ChainReactionSDK.Engine
 
         public float StretchToVelocityMultiplier
         {
-            get { return _stectchToVelocityMultiplier; }
-            set { _stectchToVelocityMultiplier = value; }
+            get { return _stretchToVelocityMultiplier; }
+            set { _stretchToVelocityMultiplier = value; }
         }
 
         public cVisualRepresentation VisualRep
@@ -141,7 +141,7 @@ namespace ChainReactionSDK.Engine
                     }
                     if (reader.Name == "stretchToVelocityMultiplier")
                     {
-                        _stectchToVelocityMultiplier = float.Parse(reader.Value, NumberFormatInfo.InvariantInfo);
+                        _stretchToVelocityMultiplier = float.Parse(reader.Value, NumberFormatInfo.InvariantInfo);
                     }
                     if (reader.Name == "visualRep")
                     {
@@ -204,12 +204,12 @@ namespace ChainReactionSDK.Engine
         /// </summary>
         private List<iTrigger> cloneTriggers(cParticle parent, cEffect effect)
         {
-            List<iTrigger> f = new List<iTrigger>();
+            List<iTrigger> clones = new List<iTrigger>();
             for (int i = 0; i < _triggers.Count; i++)
             {
-                f.Add(_triggers[i].clone(parent, effect));
+                clones.Add(_triggers[i].clone(parent, effect));
             }
-            return f;
+            return clones;
         }
 
         

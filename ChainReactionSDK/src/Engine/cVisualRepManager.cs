@@ -14,9 +14,9 @@ namespace ChainReactionSDK.Engine
     {
         List<cVisualRepresentation> _reps;
 		string EffectsPath;
-        public cVisualRepManager(string PathToImages)
+        public cVisualRepManager(string PathToEffects)
         {
-			EffectsPath = PathToImages;
+			EffectsPath = PathToEffects;
             _reps = new List<cVisualRepresentation>();
         }
 
