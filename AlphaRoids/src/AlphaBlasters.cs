@@ -326,9 +326,9 @@ namespace AlphaRoids
             // Keys must equal the integer values of the matching play states. GamePlayUpdate finds
             // the manager by (int)CurrentState, so a key that does not match leaves that mode with
             // no manager.
-            Managers.Add(20, Roids);
-            Managers.Add(10, Spawn);
-            Managers.Add(40, Vaders);
+            Managers.Add((int)GameState.AlphaRoids, Roids);
+            Managers.Add((int)GameState.CurrencyWars, Spawn);
+            Managers.Add((int)GameState.AlphaVaders, Vaders);
 
             cPlayerOne = new Entities.Player(this, psys, PlayerBullets);
             cPlayerOne.Bounds = PlayZone;
@@ -429,13 +429,13 @@ namespace AlphaRoids
         {
             // Takes the first controller that pressed A. That controller then owns the menus until
             // a game hands control to someone else.
-            var v = Inputs.GetFirstSelected();
+            var selected = Inputs.GetFirstSelected();
 
-            if (v != null)
+            if (selected != null)
             {
-                Inputs[v.Value].FeedBack(0.5f, 0.25f, 0.3);
+                Inputs[selected.Value].FeedBack(0.5f, 0.25f, 0.3);
 
-                PlayerOne = v.Value;
+                PlayerOne = selected.Value;
 
                 MenuController = PlayerOne;
 
@@ -735,7 +735,7 @@ namespace AlphaRoids
                     Sounds.PlayCue("GoBack");
                     // Assumes the GameState after the await-join state is the mode's multi-select
                     // state. Cancelling returns there.
-                    CurrentState = (GameState)(int)CurrentState + 1;
+                    CurrentState = CurrentState + 1;
                 }
             }
             else if (P1Joined && !P2Joined) // Only player two trying to join
@@ -765,7 +765,7 @@ namespace AlphaRoids
                 if (Inputs[PlayerOne].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.B))
                 {
                     Sounds.PlayCue("GoBack");
-                    CurrentState = (GameState)(int)CurrentState + 1;
+                    CurrentState = CurrentState + 1;
                 }
             }
             else if (!P1Joined && P2Joined) // Player two has decided to drop first player one :(
@@ -798,7 +798,7 @@ namespace AlphaRoids
                 if (Inputs[PlayerOne].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.B))
                 {
                     Sounds.PlayCue("GoBack");
-                    CurrentState = (GameState)(int)CurrentState + 1;
+                    CurrentState = CurrentState + 1;
                 }
 
             }
@@ -808,7 +808,7 @@ namespace AlphaRoids
                     Inputs[PlayerTwo].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.Start))
                 {
                     // Assumes the play state of a mode is two below its await-join state.
-                    CurrentState = (GameState)(int)CurrentState - 2;
+                    CurrentState = CurrentState - 2;
 
                     if (Menus.CurrentMenu == "ALPHA ROIDS")   Microsoft.Xna.Framework.Media.MediaPlayer.Play(Song1);
                     if (Menus.CurrentMenu == "CURRENCY WARS") Microsoft.Xna.Framework.Media.MediaPlayer.Play(Song2);
@@ -835,7 +835,7 @@ namespace AlphaRoids
                 if (Inputs[PlayerOne].ButtonPressed(Microsoft.Xna.Framework.Input.Buttons.B))
                 {
                     Sounds.PlayCue("GoBack");
-                    CurrentState = (GameState)(int)CurrentState + 1;
+                    CurrentState = CurrentState + 1;
                 }
             }
         }
@@ -1577,21 +1577,19 @@ namespace AlphaRoids
                     // Check if there is a local score file saved already
                 System.IO.FileInfo  FInfo = new System.IO.FileInfo(StoreSpace.Path + "\\CWLocals");
 
-                Microsoft.Xna.Framework.Storage.StorageContainer container = StoreSpace;
-
                 if (FInfo.Exists)
                 {
                     // If there is a file, we want to load it and set it to Locals
-                    using (System.IO.FileStream  Fs = System.IO.File.Open(container.Path + @"\CWLocals", System.IO.FileMode.Open))
+                    using (System.IO.FileStream  Fs = System.IO.File.Open(StoreSpace.Path + @"\CWLocals", System.IO.FileMode.Open))
                         CWLocalScores = (System.Collections.Generic.List<Highscores2.Highscore>)XmlS.Deserialize(Fs);
                 }
 
-                FInfo = new System.IO.FileInfo(container.Path + "\\ARLocals");
+                FInfo = new System.IO.FileInfo(StoreSpace.Path + "\\ARLocals");
 
                 if (FInfo.Exists)
                 {
                     // If there is a file, we want to load it and set it to Locals
-                    using (System.IO.FileStream Fs = System.IO.File.Open(container.Path + @"\ARLocals", System.IO.FileMode.Open))
+                    using (System.IO.FileStream Fs = System.IO.File.Open(StoreSpace.Path + @"\ARLocals", System.IO.FileMode.Open))
                         ARLocalScores = (System.Collections.Generic.List<Highscores2.Highscore>)XmlS.Deserialize(Fs);
                 }
             }
@@ -1670,9 +1668,9 @@ namespace AlphaRoids
         {
             // The list holds one entry per gamertag and game type. A repeat player replaces their
             // entry only with a higher score.
-            int                 ScreenLoc           = LocalScoreContainsName(Name, Type);
+            int                 EntryIndex          = LocalScoreContainsName(Name, Type);
 
-            if (ScreenLoc == -1)
+            if (EntryIndex == -1)
             {
                 switch (Type)
                 {
@@ -1695,19 +1693,19 @@ namespace AlphaRoids
                     case 0:
                         // Equal or lower scores leave the stored entry, date and hit count
                         // unchanged.
-                        if (CWLocalScores[ScreenLoc].Score < Score)
+                        if (CWLocalScores[EntryIndex].Score < Score)
                         {
-                            CWLocalScores[ScreenLoc].Statistic  = Stat;
-                            CWLocalScores[ScreenLoc].Date       = DateTime.Now;
-                            CWLocalScores[ScreenLoc].Score      = Score;
+                            CWLocalScores[EntryIndex].Statistic  = Stat;
+                            CWLocalScores[EntryIndex].Date       = DateTime.Now;
+                            CWLocalScores[EntryIndex].Score      = Score;
                         }
                         break;
                     case 1:
-                        if (ARLocalScores[ScreenLoc].Score < Score)
+                        if (ARLocalScores[EntryIndex].Score < Score)
                         {
-                            ARLocalScores[ScreenLoc].Statistic  = Stat;
-                            ARLocalScores[ScreenLoc].Date       = DateTime.Now;
-                            ARLocalScores[ScreenLoc].Score      = Score;
+                            ARLocalScores[EntryIndex].Statistic  = Stat;
+                            ARLocalScores[EntryIndex].Date       = DateTime.Now;
+                            ARLocalScores[EntryIndex].Score      = Score;
                         }
                         break;
                     default:
@@ -2068,7 +2066,7 @@ namespace AlphaRoids
                         break;
                     case "Sound":
                         // The option is 0 or 1, so effects are either off or at 1.2.
-                        DefaultCat.SetVolume((float)Item.Value * 1.2f);
+                        DefaultCat.SetVolume(Item.Value * 1.2f);
                         break;
                     case "Zoom Out":
                         if (Item.Value == 1)
@@ -2465,8 +2463,8 @@ namespace AlphaRoids
             Microsoft.Xna.Framework.Graphics.Color Color = Microsoft.Xna.Framework.Graphics.Color.AliceBlue;
             // Rows for the menu controller's own gamertag use their profile colours. Without gamer
             // data they use the normal row colours.
-            Microsoft.Xna.Framework.Graphics.Color? p1Color = Inputs[MenuController].GD != null ? (Microsoft.Xna.Framework.Graphics.Color?)Inputs[MenuController].GD.PrimaryColor : null;
-            Microsoft.Xna.Framework.Graphics.Color? p2Color = Inputs[MenuController].GD != null ? (Microsoft.Xna.Framework.Graphics.Color?)Inputs[MenuController].GD.SecondaryColor : null;
+            Microsoft.Xna.Framework.Graphics.Color? primaryColor = Inputs[MenuController].GD != null ? (Microsoft.Xna.Framework.Graphics.Color?)Inputs[MenuController].GD.PrimaryColor : null;
+            Microsoft.Xna.Framework.Graphics.Color? secondaryColor = Inputs[MenuController].GD != null ? (Microsoft.Xna.Framework.Graphics.Color?)Inputs[MenuController].GD.SecondaryColor : null;
 
             Highscores2.Highscore[]       Hscores = null;
 
@@ -2519,7 +2517,7 @@ namespace AlphaRoids
                     var Hs = Hscores[i];
 
                     if (Hs.Gamertag == Inputs[MenuController].GamerTag)
-                        Color = (i % 2 == 1) ? p1Color.HasValue ? p1Color.Value : Microsoft.Xna.Framework.Graphics.Color.AliceBlue : p2Color.HasValue ? p2Color.Value : Microsoft.Xna.Framework.Graphics.Color.Cyan;
+                        Color = (i % 2 == 1) ? primaryColor.HasValue ? primaryColor.Value : Microsoft.Xna.Framework.Graphics.Color.AliceBlue : secondaryColor.HasValue ? secondaryColor.Value : Microsoft.Xna.Framework.Graphics.Color.Cyan;
                     else
                         Color = (i % 2 == 1) ? Microsoft.Xna.Framework.Graphics.Color.AliceBlue : Microsoft.Xna.Framework.Graphics.Color.Cyan;
 
@@ -2555,7 +2553,7 @@ namespace AlphaRoids
                     var Hs = Hscores[i];
 
                     if (Hs.Gamertag == Inputs[MenuController].GamerTag)
-                        Color = (i % 2 == 1) ? p1Color.HasValue ? p1Color.Value : Microsoft.Xna.Framework.Graphics.Color.AliceBlue : p2Color.HasValue ? p2Color.Value : Microsoft.Xna.Framework.Graphics.Color.Cyan;
+                        Color = (i % 2 == 1) ? primaryColor.HasValue ? primaryColor.Value : Microsoft.Xna.Framework.Graphics.Color.AliceBlue : secondaryColor.HasValue ? secondaryColor.Value : Microsoft.Xna.Framework.Graphics.Color.Cyan;
                     else
                         Color = (i % 2 == 1) ? Microsoft.Xna.Framework.Graphics.Color.AliceBlue : Microsoft.Xna.Framework.Graphics.Color.Cyan;
 
@@ -2643,7 +2641,7 @@ namespace AlphaRoids
         /// Rebuilt every time the screen is entered and on sign-in changes, so the A prompt
         /// reflects the current profile.
         /// </summary>
-        private void BuildTrialTexts(bool Quittig)
+        private void BuildTrialTexts(bool Quitting)
         {
             TrialTexts = new System.Collections.Generic.List<SubSystems.HighScores.Text>();
 
@@ -2697,7 +2695,7 @@ namespace AlphaRoids
 
             // The B line names what B does: exit on the quit path, return otherwise, matching
             // UpdateTrials.
-            if (Quittig)
+            if (Quitting)
                 TrialTexts.Add(new SubSystems.HighScores.Text(StringPos(pos.Y, "Press B to Exit"), 
                                                                "Press B to Exit", 
                                                                 Microsoft.Xna.Framework.Graphics.Color.Red));
@@ -2830,12 +2828,10 @@ namespace AlphaRoids
                 }
             // !Level/!Multiplier
             // Lives Left / Bombs Left/ Hyper Warps
-            var v2 = GraphicsDevice.Viewport;
-
             // The life icon sits 38 px above the bottom of the title-safe area, drawn at 0.6 scale
             // and turned upside down. The offset is half the scaled sprite size because the origin
             // is the sprite centre.
-            pos.Y = v2.TitleSafeArea.Height + GraphicsDevice.Viewport.TitleSafeArea.Y - 38 + (cPlayerOne.SpriteTex.Height / 2) * 0.6f;
+            pos.Y = v.TitleSafeArea.Height + GraphicsDevice.Viewport.TitleSafeArea.Y - 38 + (cPlayerOne.SpriteTex.Height / 2) * 0.6f;
             pos.X += 8 + (cPlayerOne.SpriteTex.Width / 2) * 0.6f;
 
             spriteBatch.Draw(cPlayerOne.SpriteTex, pos, null, p1Color, MathHelper.ToRadians(180), 
@@ -3202,7 +3198,7 @@ namespace AlphaRoids
             xysum = (((Xdiff * Xdiff)) + ((Ydiff * Ydiff)));
 
             // Same squared-distance overlap test for two entities, using their offset locations.
-            return xysum < ((float)(b.Radius + e.Radius) * (e.Radius + b.Radius));
+            return xysum < ((b.Radius + e.Radius) * (e.Radius + b.Radius));
         }
 
         #endregion _ ( Collision Functions ) _
@@ -3546,7 +3542,7 @@ namespace AlphaRoids
                     bloom.Settings = BloomPostprocess.BloomSettings.PresetSettings[4];
                     // Assumes each paused state is one above its play state. UpdatePaused steps
                     // back down.
-                    CurrentState = (GameState)(int)CurrentState + 1;
+                    CurrentState = CurrentState + 1;
                 }
             }
 
@@ -3561,7 +3557,7 @@ namespace AlphaRoids
                         MenuController = PlayerTwo;
                         // BloomPostprocess.BloomSettings.PresetSettings[4] = Paused
                         bloom.Settings = BloomPostprocess.BloomSettings.PresetSettings[4];
-                        CurrentState = (GameState)(int)CurrentState + 1;
+                        CurrentState = CurrentState + 1;
                     }
                 }
 
