@@ -198,7 +198,7 @@ namespace AlphaRoids.Baddies
                     break;
             }
             if (EasyMode)
-                PointVal = (int)((double)PointVal * 0.4);
+                PointVal = (int)(PointVal * 0.4);
         }
 
         public void Reset()
@@ -237,9 +237,9 @@ namespace AlphaRoids.Baddies
                 // Blinks while shielded: ShieldTime*100 mod 10 alternates halves, e.g. 0.43 gives
                 // 3 (hidden) and 0.47 gives 7 (shown), so about every 0.05 seconds.
                 if ((ShieldTime * 100) % 10 < 5)
-                    SpriteColor.A = (byte)0;
+                    SpriteColor.A = 0;
                 else
-                    SpriteColor.A = (byte)255;
+                    SpriteColor.A = 255;
 
                 ShieldTime -= gameTime.ElapsedGameTime.TotalSeconds;
                 // A shielded ship neither moves nor fires until the shield runs out.
@@ -248,7 +248,7 @@ namespace AlphaRoids.Baddies
             else
             {
                 ShieldTime = 0;
-                SpriteColor.A = (byte)255;
+                SpriteColor.A = 255;
             }
 
 

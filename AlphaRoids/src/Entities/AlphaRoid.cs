@@ -157,7 +157,7 @@ namespace AlphaRoids.Entities
             }
             // Truncates toward zero, e.g. 175 becomes 105 and 250 becomes 150.
             if (EasyMode)
-                PointVal = (int)((double)PointVal * 0.6);
+                PointVal = (int)(PointVal * 0.6);
         }
 
         public override void Update(GameTime gameTime, Vector2 CamLoc)

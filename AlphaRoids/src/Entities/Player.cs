@@ -172,7 +172,7 @@ namespace AlphaRoids.Entities
                     // Clamp a shield timer that overshot below zero so Kill's ShieldTime <= 0 test
                     // and the alpha stay consistent.
                     this.ShieldTime = 0;
-                    this.SpriteColor.A = (byte)255;
+                    this.SpriteColor.A = 255;
                 }
                 SLF += (float)gameTime.ElapsedGameTime.TotalSeconds;
                 // Dead zone of 0.2 on the aim stick. Single-shot schemes fire from HandleInput
@@ -308,16 +308,16 @@ namespace AlphaRoids.Entities
             if (SLF >= this.RateOfFire)
             {
                 // Straight shots pass 0 here. The wide-beam side bullets always pass 0 regardless.
-                int IsPlayer = 1;
+                int texIndex = 1;
                 if(shootstraight)
-                    IsPlayer=0;
+                    texIndex=0;
                 this.SFX.PlayCue("Shoot");                
                 if(HardBullet)
-                    this.bts.SpawnBullet(this.BulletDir, this.Location + (this.BulletDir * 2f), IsPlayer, 25f, !HardBullet, PIndex, Color.Azure);
+                    this.bts.SpawnBullet(this.BulletDir, this.Location + (this.BulletDir * 2f), texIndex, 25f, !HardBullet, PIndex, Color.Azure);
                 else if (this.CurrentType == ControlType.SingleShot)
-                    this.bts.SpawnBullet(this.BulletDir, this.Location + (this.BulletDir * 2f), IsPlayer, 25f, !HardBullet, PIndex, true);
+                    this.bts.SpawnBullet(this.BulletDir, this.Location + (this.BulletDir * 2f), texIndex, 25f, !HardBullet, PIndex, true);
                 else
-                    this.bts.SpawnBullet(this.BulletDir, this.Location + (this.BulletDir * 2f), IsPlayer, 25f, !HardBullet, PIndex);
+                    this.bts.SpawnBullet(this.BulletDir, this.Location + (this.BulletDir * 2f), texIndex, 25f, !HardBullet, PIndex);
                 if (WBeam)//If we have Wide Beam turned on, shoot them two!
                 {
                     Vector2 NewBulletDir;
@@ -359,7 +359,7 @@ namespace AlphaRoids.Entities
                 this.HyperCount--;
                 // Random.Next's upper bound is exclusive, so the jump lands inside Bounds but
                 // never on its right or bottom edge.
-                this.Location = new Vector2((float)random.Next(Bounds.X, Bounds.Width + Bounds.X), (float)random.Next(Bounds.Y, Bounds.Height + Bounds.Y));
+                this.Location = new Vector2(random.Next(Bounds.X, Bounds.Width + Bounds.X), random.Next(Bounds.Y, Bounds.Height + Bounds.Y));
                 // One jump in 100 is fatal. Kill still honours any remaining shield time.
                 if (random.Next(100) == 99)
                 {
@@ -671,7 +671,7 @@ namespace AlphaRoids.Entities
                     //Set the Player's rotation to itself minus five degrees
                     Rotation = WrapAngle(Rotation - MathHelper.ToRadians(5f));
                     //Convert that rotation to a vector value that we use to represent direction 
-                    this.Direction = new Vector2((float)Math.Cos((double)Rotation), (float)Math.Sin((double)Rotation));
+                    this.Direction = new Vector2((float)Math.Cos(Rotation), (float)Math.Sin(Rotation));
                 }
                 else
                     if (Inputs.GS.ThumbSticks.Left.X >= .25 || Inputs.GS.DPad.Right == ButtonState.Pressed)
@@ -679,7 +679,7 @@ namespace AlphaRoids.Entities
                         // Turning is a fixed 5° per frame, with Rotation kept wrapped by
                         // WrapAngle.
                         Rotation = WrapAngle(Rotation + MathHelper.ToRadians(5f));
-                        this.Direction = new Vector2((float)Math.Cos((double)Rotation), (float)Math.Sin((double)Rotation));
+                        this.Direction = new Vector2((float)Math.Cos(Rotation), (float)Math.Sin(Rotation));
                     }
                 this.ThrustDirection = Direction;
                 BulletDir = Direction;
@@ -688,19 +688,17 @@ namespace AlphaRoids.Entities
             {
                 // Thrust strength defaults to 0.8. Only a left trigger at 0.25 or more replaces it
                 // with the trigger value. Thrust from X or the right trigger uses 0.8.
-                float heading = .8f;
+                float thrust = .8f;
                 if ((!RightTriggerGo && Inputs.GS.Triggers.Left >= .25) || (RightTriggerGo && Inputs.GS.Triggers.Right >= .25) || Inputs.GS.IsButtonDown(Buttons.X))
                     {
                     if (Inputs.GS.Triggers.Left >= .25)
-                        heading = Inputs.GS.Triggers.Left;
+                        thrust = Inputs.GS.Triggers.Left;
                         FireEngine = true;
                         // Atan2(X, Y) followed by Sin and Cos gives the unit direction back, so
-                        // thrust magnitude depends only on MaxSpeed*heading, not on stick length.
+                        // thrust magnitude depends only on MaxSpeed*thrust, not on stick length.
                         double rad = Math.Atan2(ThrustDirection.X, ThrustDirection.Y);
-                        double vx = Math.Sin(rad) * this.MaxSpeed*heading;
-                        double vy = Math.Cos(rad) * this.MaxSpeed*heading;
-                        this.vx += vx;
-                        this.vy += vy;
+                        this.vx += Math.Sin(rad) * this.MaxSpeed*thrust;
+                        this.vy += Math.Cos(rad) * this.MaxSpeed*thrust;
                     }
                     else
                     {

@@ -135,31 +135,27 @@ namespace AlphaRoids.Entities
             if (!EasyMode)
             {
                 // Normal mode checks every 15 s. Rand.Next(100) >= 60 passes 40 of 100 rolls. Then
-                // value 10 comes 3 times in 4 and value 11 once in 4.
+                // UFO comes 3 times in 4 and UFOSmall once in 4.
                 if (SinceLastUFO >= 15d)
                 {
                     SinceLastUFO = 0;
-                    int rand = Rand.Next(100);
-                    if (rand >= 60)
+                    if (Rand.Next(100) >= 60)
                     {
                         SFX.PlayCue("Spawn");
-                        int spawnType = (Rand.Next(4) < 3) ? 10 : 11;
-                        SpawnRoid((RoidTypes)spawnType, GetRandomLocation());
+                        SpawnRoid((Rand.Next(4) < 3) ? RoidTypes.UFO : RoidTypes.UFOSmall, GetRandomLocation());
                     }
                 }
             }
             else
             {
-                // Easy mode checks every 22 s with the same 40% chance. Value 10 comes 8 times in
-                // 10, and no spawn cue is played.
+                // Easy mode checks every 22 s with the same 40% chance. UFO comes 8 times in 10,
+                // and no spawn cue is played.
                 if (SinceLastUFO >= 22d)
                 {
                     SinceLastUFO = 0;
-                    int rand = Rand.Next(100);
-                    if (rand >= 60)
+                    if (Rand.Next(100) >= 60)
                     {
-                        int spawnType = (Rand.Next(10) < 8) ? 10 : 11;
-                        SpawnRoid((RoidTypes)spawnType, GetRandomLocation());
+                        SpawnRoid((Rand.Next(10) < 8) ? RoidTypes.UFO : RoidTypes.UFOSmall, GetRandomLocation());
                     }
                 }
             }

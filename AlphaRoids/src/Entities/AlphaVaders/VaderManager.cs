@@ -104,8 +104,8 @@ namespace AlphaRoids.Entities.AlphaVaders
                 SpawnLevel();
             }
 
-            bool flag = false;
-            bool flag2 = false;
+            bool hitEdge = false;
+            bool reverseDirection = false;
             // The formation origin moves; matrix-locked enemies are placed from this origin every
             // frame, so moving it shifts the whole grid.
             Position += Direction*Speed*(float) gameTime.ElapsedGameTime.TotalSeconds;
@@ -149,16 +149,14 @@ namespace AlphaRoids.Entities.AlphaVaders
                         // after repositioning so it sees this frame's location.
                         if ((this[i].Location.X + (this[i].Width*.5f)) >= Bounds.Width || (this[i].Location.X - (this[i].Width*.5f)) <= 0)
                         {
-                            flag = true;
-                            flag2 = true;
+                            hitEdge = true;
+                            reverseDirection = true;
                         }
                     }
 
                     // Rand.Next(50000) gives 0..49999, so the chance is (ChanceToShoot + 1) /
                     // 50000 per enemy per frame, and only after SinceLastFire passes 2.
-                    var chance = Rand.Next(50000);
-
-                    if (chance <= ChanceToShoot && this[i].SinceLastFire > 2)
+                    if (Rand.Next(50000) <= ChanceToShoot && this[i].SinceLastFire > 2)
                     {
                         BulletManager.SpawnBullet(new Vector2(0, 1), this[i].Location, 1, 15, true, PlayerIndex.One);
                         SFX.PlayCue("Shoot");
@@ -169,7 +167,7 @@ namespace AlphaRoids.Entities.AlphaVaders
                 }
             }
 
-            // Clears the step-down set last frame; it must run before flag sets it again, so a
+            // Clears the step-down set last frame; it must run before hitEdge sets it again, so a
             // step-down lasts one frame.
             if (StepDown)
             {
@@ -179,13 +177,13 @@ namespace AlphaRoids.Entities.AlphaVaders
 
             // Reversing here and stepping down next frame moves the grid back off the edge before
             // the next edge check.
-            if (flag2)
+            if (reverseDirection)
             {
                 Direction.X *= -1;
-                flag2 = false;
+                reverseDirection = false;
             }
 
-            if (flag)
+            if (hitEdge)
             {
                 StepDown = true;
             }
@@ -199,24 +197,24 @@ namespace AlphaRoids.Entities.AlphaVaders
             // Cells are width + 5 wide and height + 3 tall; rows 3 and up get 2 more per column,
             // rows 5 and up 8 more, so at width 20 column 4 of row 5 sits 4*25 + 8 + 32 = 140 from
             // the origin.
-            Vector2 vector = new Vector2(Position.X + (X*(width + 5)), Position.Y + (Y*(height + 3)));
+            Vector2 location = new Vector2(Position.X + (X*(width + 5)), Position.Y + (Y*(height + 3)));
             if (Y >= 3 && X > 0)
             {
-                vector.X += 2*X;
+                location.X += 2*X;
             }
             if (Y >= 5 && X > 0)
             {
-                vector.X += 8*X;
+                location.X += 8*X;
             }
             if (Y == 5)
             {
-                vector.Y += 10;
+                location.Y += 10;
             }
             if (Y == 7)
             {
-                vector.Y -= 5;
+                location.Y -= 5;
             }
-            return vector;
+            return location;
         }
 
         public void ResetGame()
