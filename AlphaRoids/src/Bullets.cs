@@ -14,10 +14,10 @@ namespace AlphaRoids
             get { return Position - CamOffset; }
         }
         /// <summary>
-        /// Despite its name this returns the next position, Position + Direction * Speed. With
-        /// Direction (1,0) and Speed 25, x moves 25 per Update, not per second.
+        /// Position + Direction * Speed. With Direction (1,0) and Speed 25, x moves 25 per Update,
+        /// not per second.
         /// </summary>
-        public Vector2 Velocity
+        public Vector2 NextPosition
         {
             get
             {
@@ -114,7 +114,7 @@ namespace AlphaRoids
             {
                 if (this[i].Alive)
                 {
-                    this[i].Position = this[i].Velocity;
+                    this[i].Position = this[i].NextPosition;
                     this[i].CamOffset = CamOffset;
                     if (this[i].Wrap)
                     {

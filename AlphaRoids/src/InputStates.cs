@@ -38,7 +38,7 @@ namespace AlphaRoids
             get
             {
                 if (Gamer.SignedInGamers[pIndex] != null)
-                    return ((Gamer)Gamer.SignedInGamers[pIndex]).Gamertag;
+                    return Gamer.SignedInGamers[pIndex].Gamertag;
                 // Used when no gamer is signed in at this index.
                 switch (pIndex)
                 {
@@ -162,7 +162,6 @@ namespace AlphaRoids
                     (GamePad.GetState((PlayerIndex)(i))).Buttons.Start == ButtonState.Pressed)
                     {
                         iPlayerIndex = i;
-                            SignedInGamer gamer = Gamer.SignedInGamers[pIndex];
                             // Vibrations is only assigned here. Until then, Update skips the
                             // vibration step.
                             Vibrations = new ForceFeedbackManager(pIndex);

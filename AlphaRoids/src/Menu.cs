@@ -56,10 +56,8 @@ namespace AlphaRoids
                 if (Items[i].MaxVal > 0)
                 {
                     var MainVal = Items[i].Value;
-                    var MinVal = Items[i].MinVal;
                     var MaxVal = Items[i].MaxVal;
-                    float xPos = loc.X + Font.MeasureString(Items[i].Name).X;
-                    loc.X = xPos;
+                    loc.X += Font.MeasureString(Items[i].Name).X;
 
                     if (MaxVal > 1)
                     {

@@ -553,7 +553,7 @@ namespace AlphaRoids
         /// </summary>
         public void CalculateSpawnerFreq()
         {
-            SpawnFreq = SpawnFreq - Math.Min((double)0.75, (SpawnFreq * 0.2));
+            SpawnFreq = SpawnFreq - Math.Min(0.75, (SpawnFreq * 0.2));
         }
 
         /// <summary>

@@ -95,7 +95,7 @@ namespace AlphaRoids
         /// <summary>
         /// Average of half-width and half-height, e.g. a 40x20 sprite gives (40+20)*0.25 = 15.
         /// </summary>
-        public float Radius { get { return ((float)this.Width + (float)this.Height) * 0.25f; } }
+        public float Radius { get { return ((float)this.Width + this.Height) * 0.25f; } }
         /// <summary>
         /// Width and Height already include Scale.
         /// </summary>

@@ -99,8 +99,7 @@ namespace AlphaRoids
         {
             // The camera looks along negative Z from its own X and Y, so moving sideways pans the
             // view without turning it.
-            Vector3 pointc = new Vector3(CamPos.X, CamPos.Y, -1.0f);
-            View = Matrix.CreateLookAt(CamPos, pointc, Vector3.Up);
+            View = Matrix.CreateLookAt(CamPos, new Vector3(CamPos.X, CamPos.Y, -1.0f), Vector3.Up);
         }
 
         public override void Update(GameTime gameTime)

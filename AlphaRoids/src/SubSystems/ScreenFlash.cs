@@ -23,7 +23,7 @@ namespace AlphaRoids.SubSystems
         /// <summary>
         /// Duration is compared against elapsed seconds in Update.
         /// </summary>
-        public ScreenFlash(Game game, Color colour, double DurationMS)
+        public ScreenFlash(Game game, Color colour, double DurationSeconds)
             : base(game)
         {
             Color color = Color.White;
@@ -33,7 +33,7 @@ namespace AlphaRoids.SubSystems
             Tex.SetData(new Color[] { color, color, color, color });
             SetColor(colour);
 
-            Duration = DurationMS;
+            Duration = DurationSeconds;
 
             Enabled = false;
         }
@@ -87,7 +87,7 @@ namespace AlphaRoids.SubSystems
                     // Min keeps the byte from wrapping below zero. At 10 per update, 200 reaches
                     // zero after 20 updates, about a third of a second at 60 updates per second,
                     // so the tint can vanish before Duration ends.
-                    Colour.A -= (byte)Math.Min((byte)10, Colour.A);
+                    Colour.A -= Math.Min((byte)10, Colour.A);
                 
             }
             

@@ -98,20 +98,20 @@ namespace AlphaRoids.SubSystems
         /// Moves only the target, by PanSpeed per strip touched. Touching opposite strips cancels
         /// out.
         /// </summary>
-        public void PanCamera(Rectangle obj)
+        public void PanCamera(Rectangle boundingBox)
         {
             if (!Zoomed)
             {
-                if (obj.Intersects(LeftField))
+                if (boundingBox.Intersects(LeftField))
                     MoveLeft();
 
-                if (obj.Intersects(RightField))
+                if (boundingBox.Intersects(RightField))
                     MoveRight();
 
-                if (obj.Intersects(TopField))
+                if (boundingBox.Intersects(TopField))
                     MoveUp();
 
-                if (obj.Intersects(BottomField))
+                if (boundingBox.Intersects(BottomField))
                     MoveDown();
             }
 

@@ -88,11 +88,7 @@ namespace AlphaRoids.SubSystems.InputManager
         /// </summary>
         public static float StickMagnitude(Vector2 stick)
         {
-            float magnitude = 0;
-
-            magnitude = (float)Math.Sqrt(((stick.X * stick.X) + (stick.Y * stick.Y)));
-
-            return magnitude;
+            return (float)Math.Sqrt(((stick.X * stick.X) + (stick.Y * stick.Y)));
         }
         #endregion
     }
