@@ -38,7 +38,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G1_SplashHandsTheMenusToThePadThatPressesA()
+        public void SplashHandsTheMenusToThePadThatPressesA()
         {
             string output = GameRun.Play("*3\n2:A\n*3\n" + Press("A") + "*3\n");
             Assert.Contains("Alpha Blasters | PRESS A TO START", Frames(output)[0]);
@@ -49,7 +49,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G2_MainMenuWrapsActivatesAndGoesBack()
+        public void MainMenuWrapsActivatesAndGoesBack()
         {
             // Up from the first item wraps to Quit, two more ups reach How To Play.
             string output = GameRun.Play(ToMenu + Press("DPadUp", 3) + Press("A") + "*3\n" + Press("B") + Press("B") + "*3\n");
@@ -59,7 +59,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G3_L1_CurrencyBlasterOnePlayerPlaysToGameOver()
+        public void CurrencyBlasterOnePlayerPlaysToGameOver()
         {
             string output = GameRun.Play(ToMenu + Press("A") + Press("A") + "RS=1,0 *6000\n");
             string[] frames = Frames(output);
@@ -80,7 +80,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G4_TwoPlayersJoinAndPlay()
+        public void TwoPlayersJoinAndPlay()
         {
             string join = ToMenu + Press("A") + Press("DPadDown") + Press("A");
             string output = GameRun.Play(join + Press("A") + Press("2:A") + Press("2:B") + Press("2:A") + Press("Start") + "*60\n");
@@ -92,7 +92,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G5_AlphaRoidsInTheFullVersion()
+        public void AlphaRoidsInTheFullVersion()
         {
             Guide.SimulateTrialMode = false;
             try
@@ -111,7 +111,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G6_PauseResumesAndQuitsWithoutAScore()
+        public void PauseResumesAndQuitsWithoutAScore()
         {
             string storage = GameRun.NewStorage();
             string output = GameRun.Play(ToMenu + Press("A") + Press("A") + "*30\n" + Press("Start") + "*3\n" + Press("Start") + "*3\n"
@@ -125,7 +125,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G7_GameOverRecordsTheScore()
+        public void GameOverRecordsTheScore()
         {
             string storage = GameRun.NewStorage();
             string output = PlayOneGame(storage);
@@ -137,7 +137,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G8_G14_HighScoresCycleAndLastAcrossStarts()
+        public void HighScoresCycleAndLastAcrossStarts()
         {
             string storage = GameRun.NewStorage();
             string game = PlayOneGame(storage);
@@ -154,7 +154,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G9_OptionsApplyToTheNextGame()
+        public void OptionsApplyToTheNextGame()
         {
             // Options: Starting Lives 3 -> 4, Starting Bombs 3 wraps to 0, then Go Back.
             string options = ToMenu + Press("DPadDown", 2) + Press("A") + Press("DPadDown", 2) + Press("A") + Press("DPadDown") + Press("A")
@@ -168,7 +168,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G9_SavingScoresOffAndOn()
+        public void SavingScoresOffAndOn()
         {
             // Options > Saving Scores, then Go Back and play one game, left alone, to its end.
             string options = ToMenu + Press("DPadDown", 2) + Press("A") + Press("DPadDown", 6);
@@ -189,7 +189,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G10_ControllerSettingsApply()
+        public void ControllerSettingsApply()
         {
             var game = new AlphaRoids.AlphaBlasters();
             string menu = ToMenu + Press("DPadDown", 4) + Press("A") + Press("A") + Press("DPadDown") + Press("A") + Press("DPadDown") + Press("A")
@@ -203,14 +203,14 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G11_HowToPlay()
+        public void HowToPlay()
         {
             string output = GameRun.Play(ToMenu + Press("DPadDown", 5) + Press("A") + "*3\n");
             Assert.Contains("Instructions | Currency Wars | Use the Left Stick to move and the Right Stick to shoot.", LastFrame(output));
         }
 
         [Fact]
-        public void G12_TrialLocksAlphaRoidsAndQuitOffersTheUpgrade()
+        public void TrialLocksAlphaRoidsAndQuitOffersTheUpgrade()
         {
             // Alpha Roids opens the upgrade screen; A tries to buy; Ok, then B goes back.
             string output = GameRun.Play(ToMenu + Press("DPadDown") + Press("A") + Press("A") + "*3\n" + Press("DPadUp") + Press("A") + Press("B") + "*3\n");
@@ -226,7 +226,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G12_PurchaseGameWithNobodySignedIn()
+        public void PurchaseGameWithNobodySignedIn()
         {
             string output = GameRun.Play(ToMenu + Press("DPadUp", 2) + Press("A") + "*3\n" + Press("A") + "*3\n");
             Assert.Contains("[Guide] Insufficient Priviliges", output);
@@ -235,7 +235,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G13_QuitExitsInTheFullVersion()
+        public void QuitExitsInTheFullVersion()
         {
             Guide.SimulateTrialMode = false;
             try
@@ -251,7 +251,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G15_StorageFailureWarnsAndTurnsSavingOff()
+        public void StorageFailureWarnsAndTurnsSavingOff()
         {
             string file = Path.Combine(GameRun.NewStorage(), "not-a-folder");
             File.WriteAllText(file, "");
@@ -262,7 +262,7 @@ namespace Tests.Jobs
         }
 
         [Fact]
-        public void G16_CrashScreenShowsTheError()
+        public void CrashScreenShowsTheError()
         {
             string image = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Content", "Images", "Upgraydd.png");
             File.Move(image, image + ".away");

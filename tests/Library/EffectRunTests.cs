@@ -10,7 +10,7 @@ namespace Tests.Library
 {
     public class EffectRunTests
     {
-        // L3: spawnEffect, Update and draw; the base emitter is pinned to the effect position and
+        // spawnEffect, Update and draw; the base emitter is pinned to the effect position and
         // emits there, this frame's camera position reaches every particle, the finished effect leaves.
         [Fact]
         public void SpawnedEffect_FollowsItsPosition_Draws_AndFinishes()

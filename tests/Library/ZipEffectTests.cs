@@ -9,7 +9,7 @@ namespace Tests.Library
 {
     public class ZipEffectTests
     {
-        // L2: an effect loaded from a zip of designsTemp, blueprintsTemp and its image spawns and
+        // An effect loaded from a zip of designsTemp, blueprintsTemp and its image spawns and
         // draws its particles with that image; the extracted entries are deleted again.
         [Fact]
         public void ZipEffect_SpawnsAndDrawsWithItsImage()

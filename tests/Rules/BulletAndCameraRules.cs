@@ -100,7 +100,7 @@ namespace Tests.Rules
             Assert.Equal(new Vector2(camX, camY), cam.Position);
         }
 
-        // G3: a ship in the right strip pans the camera right, at most PanSpeed a frame, until the
+        // A ship in the right strip pans the camera right, at most PanSpeed a frame, until the
         // view reaches the world's right edge; the view eases toward its target.
         [Fact]
         public void Panning_follows_the_ship_and_stops_at_the_world_edge()
@@ -131,7 +131,7 @@ namespace Tests.Rules
             Assert.Equal(new[] { 6f, 2f, 0.5f }, steps);
         }
 
-        // G3/G6: the right bumper (and again Pause) zooms out; a zoomed camera neither pans nor
+        // The right bumper (and again Pause) zooms out; a zoomed camera neither pans nor
         // eases; release restores the scale and the view saved by the first ZoomOut(true).
         // ZoomNormal(false) only restores the scale.
         [Fact]

@@ -21,7 +21,7 @@ namespace Tests.Rules
             return Enumerable.Range(0, roids.Count).Select(i => roids[i]).ToList();
         }
 
-        // G5: a shot rock breaks into 2 to 4 of the next size down, where it died; the smallest
+        // A shot rock breaks into 2 to 4 of the next size down, where it died; the smallest
         // breaks into nothing. (Twelve rocks at once, as the count is random.)
         [Theory]
         [InlineData(RoidTypes.Large, RoidTypes.Medium, 2)]
@@ -47,7 +47,7 @@ namespace Tests.Rules
             Assert.All(deaths, d => Assert.InRange(pieces.Count(r => r.Location == d), least, least == 0 ? 0 : 4));
         }
 
-        // G5: an empty field starts the next wave ("Level N!", LevelUp for that frame only): one
+        // An empty field starts the next wave ("Level N!", LevelUp for that frame only): one
         // group a level, each three Mediums, eight Smalls or one Large.
         [Fact]
         public void Cleared_field_starts_the_next_wave_with_a_level_popup()
@@ -73,7 +73,7 @@ namespace Tests.Rules
             Assert.Contains(wave, new[] { "3 Medium", "8 Small", "1 Large" });
         }
 
-        // G5 easy mode: every group is one Large rock; the number of groups is level + 1, at most 15.
+        // Easy mode: every group is one Large rock; the number of groups is level + 1, at most 15.
         [Theory]
         [InlineData(4, 5)]
         [InlineData(20, 15)]
@@ -95,7 +95,7 @@ namespace Tests.Rules
             Assert.Equal(level + 1, next);
         }
 
-        // G5: with all 60 rocks of the pool on the field, a new wave's rocks are dropped.
+        // With all 60 rocks of the pool on the field, a new wave's rocks are dropped.
         [Fact]
         public void A_wave_on_a_full_pool_is_dropped()
         {
@@ -122,7 +122,7 @@ namespace Tests.Rules
             return manager;
         }
 
-        // G3: level 1 lasts 30 s, level 2 45 s (15 * (level + 1)); each rise shows "Level N!".
+        // Level 1 lasts 30 s, level 2 45 s (15 * (level + 1)); each rise shows "Level N!".
         // The first enemies come one second after the start; ResetGame (game over) empties the
         // field, goes back to level 1 and waits 1.5 s before the next ones.
         [Fact]
@@ -182,7 +182,7 @@ namespace Tests.Rules
             Assert.Equal(new[] { "12x" + type + ",1x3", type.ToString() }, log);
         }
 
-        // G4: a chaser with both players in reach goes for the nearer one.
+        // A chaser with both players in reach goes for the nearer one.
         [Fact]
         public void Chaser_goes_for_the_nearer_of_two_players()
         {
@@ -200,7 +200,7 @@ namespace Tests.Rules
             Assert.Equal(new Vector2(800, 500), chased);
         }
 
-        // G3: a dead enemy explodes from the middle of its ship, scaled (type 3: 0.9).
+        // A dead enemy explodes from the middle of its ship, scaled (type 3: 0.9).
         [Fact]
         public void Explosion_starts_at_the_middle_of_the_scaled_ship()
         {
@@ -218,7 +218,7 @@ namespace Tests.Rules
             Assert.Equal(middle, at);
         }
 
-        // G3: an enemy spawned within 13 radii of the player waits unseen; it comes in once the
+        // An enemy spawned within 13 radii of the player waits unseen; it comes in once the
         // player is 8 radii away (radius 16 for a 32 px ship).
         [Fact]
         public void Enemy_spawned_near_the_player_waits_until_the_player_moves_off()

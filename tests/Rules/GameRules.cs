@@ -20,7 +20,7 @@ namespace Tests.Rules
             return string.Join(",", list.Select(h => h.Gamertag + "=" + h.Score + "/" + h.Statistic));
         }
 
-        // G7/G8: the local list keeps one entry a gamertag, replaced only by a higher score (with
+        // The local list keeps one entry a gamertag, replaced only by a higher score (with
         // its hit count), highest first; Currency Blaster scores (type 0) stay out of the Alpha
         // Roids list.
         [Fact]
@@ -37,7 +37,7 @@ namespace Tests.Rules
             }
         }
 
-        // G7/G8: at most ten entries, the lowest dropped; an unknown game type adds nothing.
+        // At most ten entries, the lowest dropped; an unknown game type adds nothing.
         [Fact]
         public void Local_list_keeps_the_ten_best_highest_first()
         {
@@ -55,7 +55,7 @@ namespace Tests.Rules
 
     public class GameRules
     {
-        // G6/G3: the play-area square is rebuilt (not added to) each time, from PlayZone's
+        // The play-area square is rebuilt (not added to) each time, from PlayZone's
         // corners moved by the camera and scaled by its zoom.
         [Fact]
         public void Play_area_square_follows_the_camera_and_is_rebuilt_each_time()
@@ -135,7 +135,7 @@ namespace Tests.Rules
             Assert.Equal(new[] { false, true, true, true, false }, running);
         }
 
-        // G5/G10: a two-player Alpha Roids game starts both ships with the Controller Settings
+        // A two-player Alpha Roids game starts both ships with the Controller Settings
         // (Roids Acceleration on the right trigger, Snap To Stick Direction on).
         [Fact]
         public void Two_player_game_gives_both_ships_the_controller_settings()

@@ -7,7 +7,7 @@ namespace Tests.Rules
 {
     public class MenuRules
     {
-        // G2: up/down only step MenuSystem.SelectedIndex; the menu wraps it past either end and
+        // Up/down only step MenuSystem.SelectedIndex; the menu wraps it past either end and
         // the index read back is the one activated.
         [Theory]
         [InlineData(-1, "Quit")]                 // up from the first item
@@ -30,7 +30,7 @@ namespace Tests.Rules
             Assert.InRange(index, 0, 7);
         }
 
-        // G9: values step by one and wrap between MinVal and MaxVal.
+        // Values step by one and wrap between MinVal and MaxVal.
         [Theory]
         [InlineData("Starting Lives", 5, 1, 1)]   // above MaxVal goes to MinVal
         [InlineData("Starting Bombs", 0, -1, 3)]  // below MinVal goes to MaxVal
@@ -50,7 +50,7 @@ namespace Tests.Rules
             Assert.Equal(expected, value);
         }
 
-        // G9: A on a value item steps it (HandleMenuInput's default case), Go Back applies the
+        // A on a value item steps it (HandleMenuInput's default case), Go Back applies the
         // options: the next game starts with those lives and bombs.
         [Fact]
         public void Go_back_applies_starting_lives_bombs_and_warps_to_the_next_game()
@@ -71,7 +71,7 @@ namespace Tests.Rules
             Assert.Equal(new short[] { 5, 1, 0 }, p);
         }
 
-        // G10: a string-valued item cycles its choices on each activation (wrapping to the first)
+        // A string-valued item cycles its choices on each activation (wrapping to the first)
         // and ApplyOptions reads the chosen label.
         [Fact]
         public void Roids_acceleration_cycles_left_right_left_and_is_applied()

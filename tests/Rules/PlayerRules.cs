@@ -22,7 +22,7 @@ namespace Tests.Rules
             return p;
         }
 
-        // G3: extra lives at 10000, 50000, 150000, then every 100000 from 250000; extra bombs at
+        // Extra lives at 10000, 50000, 150000, then every 100000 from 250000; extra bombs at
         // 30000, 80000, 180000, then every 40000 from 230000 (Currency Blaster only). Each award
         // comes once, however many frames the score stays there.
         [Theory]
@@ -49,7 +49,7 @@ namespace Tests.Rules
             Assert.Equal(bombs, gotBombs);
         }
 
-        // G3: the multiplier goes up when the kills since the last raise pass Multiplier * 10, in
+        // The multiplier goes up when the kills since the last raise pass Multiplier * 10, in
         // Currency Blaster (dual stick) only.
         [Theory]
         [InlineData(ControlType.DualStick, 10, 1, 10)]
@@ -70,7 +70,7 @@ namespace Tests.Rules
             Assert.Equal(killsLeft, k);
         }
 
-        // G3: a hit while shielded is ignored; a death costs a life, halves the multiplier and
+        // A hit while shielded is ignored; a death costs a life, halves the multiplier and
         // respawns the ship one second later with 1.5 s of shield (2 s in easy mode).
         [Theory]
         [InlineData(false, 1.5)]
@@ -99,7 +99,7 @@ namespace Tests.Rules
             Assert.Equal(new object[] { true, (short)3, false, (short)2, (short)2, false, true, shield, true, (short)2 }, log);
         }
 
-        // G3/G5: the last death ends the game: no respawn, the ship is parked off the field, and
+        // The last death ends the game: no respawn, the ship is parked off the field, and
         // the score gets 5000 per starting life under 3 plus 2000 per starting bomb under 3
         // (dual stick) or per warp under 3 (single shot).
         [Theory]
@@ -127,7 +127,7 @@ namespace Tests.Rules
             Assert.Equal(new object[] { new Vector2(-100, -100), true, false, score }, log);
         }
 
-        // G3: B, or a right trigger pulled past half way, drops a bomb while any are left; a held
+        // B, or a right trigger pulled past half way, drops a bomb while any are left; a held
         // trigger drops only one.
         [Fact]
         public void Bomb_on_B_or_a_fresh_trigger_pull_while_bombs_last()
@@ -151,7 +151,7 @@ namespace Tests.Rules
             Assert.Equal(0, left);
         }
 
-        // G3: the right stick shoots one bullet; from multiplier 3 a wide beam adds two side
+        // The right stick shoots one bullet; from multiplier 3 a wide beam adds two side
         // bullets; from 6 the bullets go through what they hit (PopOnContact off).
         [Theory]
         [InlineData(1, 1, true)]
@@ -173,7 +173,7 @@ namespace Tests.Rules
             Assert.All(shots, s => Assert.True(s.Direction.X > 0.95f));
         }
 
-        // G3: a player bullet on an enemy kills it and scores its points times the multiplier;
+        // A player bullet on an enemy kills it and scores its points times the multiplier;
         // an enemy still shielded from its spawn cannot be hit.
         [Fact]
         public void Bullet_hit_scores_points_times_multiplier_but_not_through_a_shield()
@@ -203,7 +203,7 @@ namespace Tests.Rules
             Assert.Equal(new object[] { true, "1 1", "False True", "True False" }, log);
         }
 
-        // G3: in a one-player game, an enemy that runs into the shielded ship dies and scores.
+        // In a one-player game, an enemy that runs into the shielded ship dies and scores.
         [Fact]
         public void Enemy_ramming_the_shielded_ship_dies_and_scores()
         {
