@@ -2969,11 +2969,11 @@ namespace AlphaRoids
 
             // The segment length is three quarters of one frame's travel. At speed 400 and 1/60 s
             // that is 5 px along Direction.
-            Microsoft.Xna.Framework.Vector2 LightSpeedDirection = bullet.Position + (bullet.Direction * (bullet.Speed * 0.75f) *
-                                                                                     (float)gt.ElapsedGameTime.TotalSeconds);
+            Microsoft.Xna.Framework.Vector2 SegmentEnd = bullet.Position + (bullet.Direction * (bullet.Speed * 0.75f) *
+                                                                            (float)gt.ElapsedGameTime.TotalSeconds);
 
-            HitDirection.X = LightSpeedDirection.X - bullet.Position.X;
-            HitDirection.Y = LightSpeedDirection.Y - bullet.Position.Y;
+            HitDirection.X = SegmentEnd.X - bullet.Position.X;
+            HitDirection.Y = SegmentEnd.Y - bullet.Position.Y;
 
                 // Get Length of entity from bullet
             Difference.X = entity.Position.X - bullet.Position.X;
